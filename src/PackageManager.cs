@@ -1605,7 +1605,7 @@ namespace NationalInstruments.PackageManagement.Api
                         // If we didn't fail here the library would just keep posting the warning until we handled it.
                         return false;
                     case WelviLinWarningType.ProxyAuthenticationRequired:
-                        List<ProxyAuthenticationWarningInfo> marshaledWarnings = ProxyAuthenticationWarningInfo.MarshalList(warning, warningCount);
+                        IReadOnlyCollection<ProxyAuthenticationWarningInfo> marshaledWarnings = ProxyAuthenticationWarningInfo.MarshalList(warning, warningCount);
                         // One ProxyAuthenticationRequired event is raised per entry. The first
                         // entry left with Handled false fails the request, and the remaining
                         // entries are not raised. With zero entries the loop is skipped and true

@@ -1,0 +1,898 @@
+// STAND-IN: this is not the native package-manager client library that src/ wraps. That
+// library is a whole host program that can't be had here, so this plain stand-in takes its
+// place (built as libnipkgclient.so by stubs/nipkgclient.targets). It keeps the configuration
+// in an INI file, reads feeds from folders on the local disk and reports only what it
+// computes from those files and from the request's options. It uses no network and installs
+// no files.
+
+#include <atomic>
+#include <condition_variable>
+#include <cstdint>
+#include <cstdlib>
+#include <fstream>
+#include <map>
+#include <memory>
+#include <mutex>
+#include <sstream>
+#include <string>
+#include <sys/stat.h>
+#include <thread>
+#include <utility>
+#include <vector>
+
+namespace
+{
+
+// Result codes, with the numbers of src/WelviLinResult.cs.
+enum class WelviLinResult : int32_t
+{
+    Success = 0,
+    InvalidRequestHandle = -125002,
+    UnknownErrorOccuredInCallback = -125014,
+    InvalidVersionString = -125016,
+    FailedToOpenFile = -125024,
+    UserCancelledRequest = -125029,
+    EmptyConfigAttributeName = -125045,
+    CompareVersionsInvalidOperator = -125055,
+    InternalBadArgument = -125200,
+    InternalNotImplemented = -125201,
+    InternalUndefinedError = -125202,
+    InternalInvalidObjectState = -125208,
+};
+
+enum class WelviLinRequestOption : uint32_t
+{
+    OnCallbackWarning = 1,
+    OnCallbackData = 2,
+    OnCallbackProgress = 3,
+    OnCallbackCompleted = 4,
+    UserData = 5,
+    ConfigurationAttributeName = 26,
+    ConfigurationAttributeValue = 27,
+};
+
+enum class WelviLinRequestType : uint32_t
+{
+    ConfigurationGet = 4,
+    ConfigurationSet = 5,
+};
+
+enum class WelviLinActionType : uint32_t
+{
+    TransactionProgress = 1,
+};
+
+enum class WelviLinWarningType : uint32_t
+{
+    GeneralWarning = 0,
+    ProxyAuthenticationRequired = 1,
+};
+
+typedef void (*welvilin_oncallback_completed_t)(uint32_t requestHandle, WelviLinRequestType requestType, WelviLinResult result, void* userData);
+typedef WelviLinResult (*welvilin_oncallback_data_t)(uint32_t requestHandle, WelviLinRequestType requestType, const void* data, uint32_t dataLen, void* userData);
+typedef WelviLinResult (*welvilin_oncallback_progress_t)(uint32_t requestHandle, WelviLinRequestType requestType, WelviLinActionType actionCode, double percentageComplete, const char16_t* arg1, const char16_t* arg2, void* userData);
+typedef int32_t (*welvilin_oncallback_warning_w_t)(uint32_t requestHandle, WelviLinRequestType requestType, WelviLinWarningType warningType, const void* warning, size_t warningCount, void* userData);
+
+// The records handed to C#, field by field as the private structs of the classes that read them.
+struct WELVILIN_CONFIG_INFO
+{
+    const char16_t* KeyName;
+    const char16_t* Value;
+};
+
+struct WELVILIN_EXCEPTION_INFO
+{
+    int32_t Result;
+    const char16_t* File;
+    int32_t Line;
+    size_t ParamsLength;
+    const char16_t** Params;
+    size_t ChainedExceptionsLength;
+    WELVILIN_EXCEPTION_INFO* ChainedExceptions;
+};
+
+// ---------------------------------------------------------------------------------------------
+// Text helpers
+
+std::u16string ToUtf16(const std::string& text)
+{
+    std::u16string result;
+    for (size_t i = 0; i < text.size();)
+    {
+        unsigned char lead = text[i];
+        int extra = lead < 0x80 ? 0 : lead < 0xE0 ? 1 : lead < 0xF0 ? 2 : 3;
+        uint32_t code = extra == 0 ? lead : extra == 1 ? (lead & 0x1F) : extra == 2 ? (lead & 0x0F) : (lead & 0x07);
+        for (int k = 1; k <= extra && i + k < text.size(); k++)
+        {
+            code = (code << 6) | (static_cast<unsigned char>(text[i + k]) & 0x3F);
+        }
+        i += extra + 1;
+        if (code >= 0x10000)
+        {
+            code -= 0x10000;
+            result += static_cast<char16_t>(0xD800 + (code >> 10));
+            result += static_cast<char16_t>(0xDC00 + (code & 0x3FF));
+        }
+        else
+        {
+            result += static_cast<char16_t>(code);
+        }
+    }
+    return result;
+}
+
+std::string ToUtf8(const char16_t* text)
+{
+    std::string result;
+    for (size_t i = 0; text != nullptr && text[i] != 0; i++)
+    {
+        uint32_t code = text[i];
+        if (code >= 0xD800 && code < 0xDC00 && text[i + 1] >= 0xDC00 && text[i + 1] < 0xE000)
+        {
+            code = 0x10000 + ((code - 0xD800) << 10) + (text[++i] - 0xDC00);
+        }
+        if (code < 0x80)
+        {
+            result += static_cast<char>(code);
+        }
+        else if (code < 0x800)
+        {
+            result += static_cast<char>(0xC0 | (code >> 6));
+            result += static_cast<char>(0x80 | (code & 0x3F));
+        }
+        else if (code < 0x10000)
+        {
+            result += static_cast<char>(0xE0 | (code >> 12));
+            result += static_cast<char>(0x80 | ((code >> 6) & 0x3F));
+            result += static_cast<char>(0x80 | (code & 0x3F));
+        }
+        else
+        {
+            result += static_cast<char>(0xF0 | (code >> 18));
+            result += static_cast<char>(0x80 | ((code >> 12) & 0x3F));
+            result += static_cast<char>(0x80 | ((code >> 6) & 0x3F));
+            result += static_cast<char>(0x80 | (code & 0x3F));
+        }
+    }
+    return result;
+}
+
+std::string Trim(const std::string& text)
+{
+    size_t first = text.find_first_not_of(" \t\r\n");
+    size_t last = text.find_last_not_of(" \t\r\n");
+    return first == std::string::npos ? std::string() : text.substr(first, last - first + 1);
+}
+
+// Ordered name/value pairs: configuration keys, feed attributes and package fields.
+typedef std::vector<std::pair<std::string, std::string>> Fields;
+
+void Set(Fields& fields, const std::string& name, const std::string& value)
+{
+    for (auto& field : fields)
+    {
+        if (field.first == name)
+        {
+            field.second = value;
+            return;
+        }
+    }
+    fields.emplace_back(name, value);
+}
+
+// Keeps the memory of the records handed to C# alive for as long as the records are valid.
+class Arena
+{
+public:
+    template <class T>
+    T* Keep(T value)
+    {
+        auto item = std::make_shared<T>(std::move(value));
+        items.push_back(item);
+        return item.get();
+    }
+
+    const char16_t* String(const std::string& text)
+    {
+        return Keep(ToUtf16(text))->c_str();
+    }
+
+    const char16_t** Strings(const std::vector<std::string>& texts)
+    {
+        auto* pointers = Keep(std::vector<const char16_t*>());
+        for (const auto& text : texts)
+        {
+            pointers->push_back(String(text));
+        }
+        return pointers->data();
+    }
+
+private:
+    std::vector<std::shared_ptr<void>> items;
+};
+
+// ---------------------------------------------------------------------------------------------
+// Session: the configuration file and what was loaded from it
+
+struct Session
+{
+    bool initialized = false;
+    std::string configPath;
+    Fields config;
+};
+
+bool LoadConfiguration(Session& session)
+{
+    std::ifstream in(session.configPath);
+    if (!in)
+    {
+        return false;
+    }
+    std::string line;
+    std::string section;
+    while (std::getline(in, line))
+    {
+        line = Trim(line);
+        if (line.size() > 1 && line.front() == '[' && line.back() == ']')
+        {
+            section = Trim(line.substr(1, line.size() - 2));
+            continue;
+        }
+        size_t equals = line.find('=');
+        if (equals == std::string::npos)
+        {
+            continue;
+        }
+        std::string key = Trim(line.substr(0, equals));
+        std::string value = Trim(line.substr(equals + 1));
+        if (section == "config")
+        {
+            Set(session.config, key, value);
+        }
+    }
+    return true;
+}
+
+void SaveConfiguration(const Session& session)
+{
+    std::ofstream out(session.configPath, std::ios::trunc);
+    out << "[config]\n";
+    for (const auto& key : session.config)
+    {
+        out << key.first << '=' << key.second << '\n';
+    }
+}
+
+// ---------------------------------------------------------------------------------------------
+// Requests
+
+struct Option
+{
+    uint64_t number = 0;
+    std::string text;
+    std::vector<std::string> list;
+    void* pointer = nullptr;
+};
+
+// What a performed request leaves behind: its error info and its completed options.
+struct Results
+{
+    Arena arena;
+    WELVILIN_EXCEPTION_INFO* errorInfo = nullptr;
+};
+
+struct Request
+{
+    std::map<WelviLinRequestOption, Option> options;
+    bool running = false;
+    bool resultsReady = false;
+    bool completed = false;
+    std::atomic<bool> cancelled{false};
+    WelviLinResult result = WelviLinResult::Success;
+    std::unique_ptr<Results> results;
+    std::condition_variable finished;
+};
+
+std::mutex g_mutex;
+Session g_session;
+std::map<uint32_t, std::shared_ptr<Request>> g_requests;
+uint32_t g_nextHandle = 1;
+
+std::shared_ptr<Request> FindRequest(uint32_t handle)
+{
+    auto found = g_requests.find(handle);
+    return found == g_requests.end() ? nullptr : found->second;
+}
+
+// One perform of a request: a copy of its options, taken when it starts, and its results.
+class Work
+{
+public:
+    Work(uint32_t handle, WelviLinRequestType type, std::shared_ptr<Request> request)
+        : handle(handle), type(type), request(request), options(request->options), results(new Results())
+    {
+        onData = reinterpret_cast<welvilin_oncallback_data_t>(Pointer(WelviLinRequestOption::OnCallbackData));
+        onProgress = reinterpret_cast<welvilin_oncallback_progress_t>(Pointer(WelviLinRequestOption::OnCallbackProgress));
+        onWarning = reinterpret_cast<welvilin_oncallback_warning_w_t>(Pointer(WelviLinRequestOption::OnCallbackWarning));
+        onCompleted = reinterpret_cast<welvilin_oncallback_completed_t>(Pointer(WelviLinRequestOption::OnCallbackCompleted));
+        userData = Pointer(WelviLinRequestOption::UserData);
+    }
+
+    const uint32_t handle;
+    const WelviLinRequestType type;
+    const std::shared_ptr<Request> request;
+    std::map<WelviLinRequestOption, Option> options;
+    std::unique_ptr<Results> results;
+
+    std::string Text(WelviLinRequestOption option) const
+    {
+        auto found = options.find(option);
+        return found == options.end() ? std::string() : found->second.text;
+    }
+
+    bool Cancelled() const
+    {
+        return request->cancelled;
+    }
+
+    void Progress(WelviLinActionType action, double percent, const std::string& arg1 = std::string(), const std::string& arg2 = std::string())
+    {
+        if (onProgress != nullptr)
+        {
+            std::u16string first = ToUtf16(arg1);
+            std::u16string second = ToUtf16(arg2);
+            onProgress(handle, type, action, percent, arg1.empty() ? nullptr : first.c_str(), arg2.empty() ? nullptr : second.c_str(), userData);
+        }
+    }
+
+    WelviLinResult Data(const void* data, uint32_t dataLength)
+    {
+        return onData == nullptr ? WelviLinResult::Success : onData(handle, type, data, dataLength, userData);
+    }
+
+    // Raises a warning; false when the handler refused it, which ends the request.
+    bool Warn(WelviLinWarningType warningType, const void* warning)
+    {
+        return onWarning == nullptr || onWarning(handle, type, warningType, warning, 1, userData) != 0;
+    }
+
+    void Completed(WelviLinResult result)
+    {
+        if (onCompleted != nullptr)
+        {
+            onCompleted(handle, type, result, userData);
+        }
+    }
+
+    // Records why the request failed and answers the code, so a work step can return Fail(...).
+    WelviLinResult Fail(WelviLinResult code, const std::vector<std::string>& parameters,
+                        const std::string& file = __builtin_FILE(), int line = __builtin_LINE())
+    {
+        Arena& arena = results->arena;
+        results->errorInfo = arena.Keep(WELVILIN_EXCEPTION_INFO());
+        results->errorInfo->Result = static_cast<int32_t>(code);
+        results->errorInfo->File = arena.String(file);
+        results->errorInfo->Line = line;
+        results->errorInfo->ParamsLength = parameters.size();
+        results->errorInfo->Params = arena.Strings(parameters);
+        return code;
+    }
+
+private:
+    void* Pointer(WelviLinRequestOption option) const
+    {
+        auto found = options.find(option);
+        return found == options.end() ? nullptr : found->second.pointer;
+    }
+
+    welvilin_oncallback_data_t onData;
+    welvilin_oncallback_progress_t onProgress;
+    welvilin_oncallback_warning_w_t onWarning;
+    welvilin_oncallback_completed_t onCompleted;
+    void* userData;
+};
+
+// ---------------------------------------------------------------------------------------------
+// Request types
+
+WelviLinResult ConfigurationGet(Work& work)
+{
+    Fields keys;
+    {
+        std::lock_guard<std::mutex> lock(g_mutex);
+        keys = g_session.config;
+    }
+    for (const auto& key : keys)
+    {
+        if (work.Cancelled())
+        {
+            return WelviLinResult::UserCancelledRequest;
+        }
+        std::u16string name = ToUtf16(key.first);
+        std::u16string value = ToUtf16(key.second);
+        WELVILIN_CONFIG_INFO info = {name.c_str(), value.c_str()};
+        WelviLinResult result = work.Data(&info, sizeof(info));
+        if (result != WelviLinResult::Success)
+        {
+            return result;
+        }
+    }
+    return WelviLinResult::Success;
+}
+
+WelviLinResult ConfigurationSet(Work& work)
+{
+    std::string name = work.Text(WelviLinRequestOption::ConfigurationAttributeName);
+    if (name.empty())
+    {
+        return work.Fail(WelviLinResult::EmptyConfigAttributeName, {});
+    }
+    std::lock_guard<std::mutex> lock(g_mutex);
+    Set(g_session.config, name, work.Text(WelviLinRequestOption::ConfigurationAttributeValue));
+    SaveConfiguration(g_session);
+    return WelviLinResult::Success;
+}
+
+WelviLinResult Dispatch(Work& work)
+{
+    switch (work.type)
+    {
+        case WelviLinRequestType::ConfigurationGet:
+            return ConfigurationGet(work);
+        case WelviLinRequestType::ConfigurationSet:
+            return ConfigurationSet(work);
+        default:
+            return work.Fail(WelviLinResult::InternalNotImplemented, {});
+    }
+}
+
+// Runs one perform to its end and calls the completed callback last.
+WelviLinResult Run(std::unique_ptr<Work> work)
+{
+    work->Progress(WelviLinActionType::TransactionProgress, 0);
+    WelviLinResult result = work->Cancelled() ? WelviLinResult::UserCancelledRequest : Dispatch(*work);
+    if (result != WelviLinResult::Success && work->results->errorInfo == nullptr)
+    {
+        work->Fail(result, {});
+    }
+    work->Progress(WelviLinActionType::TransactionProgress, 100);
+    {
+        std::lock_guard<std::mutex> lock(g_mutex);
+        work->request->result = result;
+        work->request->results = std::move(work->results);
+        work->request->resultsReady = true;
+    }
+    work->Completed(result);
+    {
+        std::lock_guard<std::mutex> lock(g_mutex);
+        work->request->running = false;
+        work->request->completed = true;
+    }
+    work->request->finished.notify_all();
+    return result;
+}
+
+WelviLinResult Start(uint32_t handle, WelviLinRequestType type, bool async)
+{
+    std::unique_ptr<Work> work;
+    {
+        std::lock_guard<std::mutex> lock(g_mutex);
+        std::shared_ptr<Request> request = FindRequest(handle);
+        if (request == nullptr)
+        {
+            return WelviLinResult::InvalidRequestHandle;
+        }
+        if (request->running || !g_session.initialized)
+        {
+            return WelviLinResult::InternalInvalidObjectState;
+        }
+        request->running = true;
+        request->resultsReady = false;
+        request->completed = false;
+        request->cancelled = false;
+        request->results.reset();
+        work.reset(new Work(handle, type, request));
+    }
+    if (!async)
+    {
+        return Run(std::move(work));
+    }
+    std::thread(Run, std::move(work)).detach();
+    return WelviLinResult::Success;
+}
+
+WelviLinResult SetOption(uint32_t handle, WelviLinRequestOption option, const Option& value)
+{
+    std::lock_guard<std::mutex> lock(g_mutex);
+    std::shared_ptr<Request> request = FindRequest(handle);
+    if (request == nullptr)
+    {
+        return WelviLinResult::InvalidRequestHandle;
+    }
+    request->options[option] = value;
+    return WelviLinResult::Success;
+}
+
+Option Number(uint64_t number)
+{
+    Option option;
+    option.number = number;
+    return option;
+}
+
+Option Pointer(void* pointer)
+{
+    Option option;
+    option.pointer = pointer;
+    return option;
+}
+
+// ---------------------------------------------------------------------------------------------
+// Versions: Debian ordering
+
+int CharacterOrder(char c)
+{
+    if (c >= 'A' && c <= 'Z') return c;
+    if (c >= 'a' && c <= 'z') return c;
+    if (c == '~') return -1;
+    if (c == 0) return 0;
+    return static_cast<unsigned char>(c) + 256;
+}
+
+bool IsDigit(char c)
+{
+    return c >= '0' && c <= '9';
+}
+
+// Compares alternating runs of non-digits (by CharacterOrder) and digits (by value).
+int ComparePart(const std::string& left, const std::string& right)
+{
+    size_t i = 0;
+    size_t j = 0;
+    while (i < left.size() || j < right.size())
+    {
+        while ((i < left.size() && !IsDigit(left[i])) || (j < right.size() && !IsDigit(right[j])))
+        {
+            int a = CharacterOrder(i < left.size() ? left[i] : 0);
+            int b = CharacterOrder(j < right.size() ? right[j] : 0);
+            if (a != b)
+            {
+                return a < b ? -1 : 1;
+            }
+            i++;
+            j++;
+        }
+        while (i < left.size() && left[i] == '0') i++;
+        while (j < right.size() && right[j] == '0') j++;
+        int firstDifference = 0;
+        while (i < left.size() && IsDigit(left[i]) && j < right.size() && IsDigit(right[j]))
+        {
+            if (firstDifference == 0)
+            {
+                firstDifference = left[i] - right[j];
+            }
+            i++;
+            j++;
+        }
+        if (i < left.size() && IsDigit(left[i])) return 1;
+        if (j < right.size() && IsDigit(right[j])) return -1;
+        if (firstDifference != 0) return firstDifference < 0 ? -1 : 1;
+    }
+    return 0;
+}
+
+// Splits [epoch:]upstream[-revision] and compares the three parts in turn.
+int CompareVersions(const std::string& left, const std::string& right)
+{
+    auto split = [](const std::string& version, long& epoch, std::string& upstream, std::string& revision)
+    {
+        size_t colon = version.find(':');
+        epoch = colon == std::string::npos ? 0 : std::atol(version.substr(0, colon).c_str());
+        upstream = colon == std::string::npos ? version : version.substr(colon + 1);
+        size_t dash = upstream.rfind('-');
+        revision = dash == std::string::npos ? std::string() : upstream.substr(dash + 1);
+        upstream = upstream.substr(0, dash);
+    };
+    long leftEpoch, rightEpoch;
+    std::string leftUpstream, rightUpstream, leftRevision, rightRevision;
+    split(left, leftEpoch, leftUpstream, leftRevision);
+    split(right, rightEpoch, rightUpstream, rightRevision);
+    if (leftEpoch != rightEpoch)
+    {
+        return leftEpoch < rightEpoch ? -1 : 1;
+    }
+    int upstream = ComparePart(leftUpstream, rightUpstream);
+    return upstream != 0 ? upstream : ComparePart(leftRevision, rightRevision);
+}
+
+// Operators as WelviLinCompareOperatorType: 1 <, 2 <=, 3 =, 4 !=, 5 >=, 6 >.
+bool Satisfies(int comparison, uint32_t compareOperator)
+{
+    switch (compareOperator)
+    {
+        case 1: return comparison < 0;
+        case 2: return comparison <= 0;
+        case 3: return comparison == 0;
+        case 4: return comparison != 0;
+        case 5: return comparison >= 0;
+        default: return comparison > 0;
+    }
+}
+
+// ---------------------------------------------------------------------------------------------
+// Error descriptions
+
+const char* Description(WelviLinResult result)
+{
+    switch (result)
+    {
+        case WelviLinResult::Success: return "The operation completed successfully.";
+        case WelviLinResult::InvalidRequestHandle: return "The request handle is not valid.";
+        case WelviLinResult::UnknownErrorOccuredInCallback: return "An unknown error occurred in a callback.";
+        case WelviLinResult::InvalidVersionString: return "The version string is not valid.";
+        case WelviLinResult::FailedToOpenFile: return "The file could not be opened.";
+        case WelviLinResult::UserCancelledRequest: return "The request was cancelled.";
+        case WelviLinResult::EmptyConfigAttributeName: return "The configuration attribute name is empty.";
+        case WelviLinResult::CompareVersionsInvalidOperator: return "The version compare operator is not valid.";
+        case WelviLinResult::InternalBadArgument: return "An argument is not valid.";
+        case WelviLinResult::InternalNotImplemented: return "The operation is not implemented.";
+        case WelviLinResult::InternalUndefinedError: return "An undefined error occurred.";
+        case WelviLinResult::InternalInvalidObjectState: return "The object is not in a valid state for this operation.";
+        default: return nullptr;
+    }
+}
+
+} // namespace
+
+// ---------------------------------------------------------------------------------------------
+// Exports
+
+extern "C" {
+
+WelviLinResult welvilin_InitializeW(const char16_t* userConfigurationFilePath)
+{
+    std::lock_guard<std::mutex> lock(g_mutex);
+    g_session = Session();
+    if (userConfigurationFilePath != nullptr)
+    {
+        g_session.configPath = ToUtf8(userConfigurationFilePath);
+    }
+    else
+    {
+        const char* home = std::getenv("HOME");
+        std::string folder = std::string(home != nullptr ? home : ".") + "/.welvilin";
+        mkdir(folder.c_str(), 0755);
+        g_session.configPath = folder + "/config.ini";
+        if (!std::ifstream(g_session.configPath))
+        {
+            SaveConfiguration(g_session);
+        }
+    }
+    if (!LoadConfiguration(g_session))
+    {
+        g_session = Session();
+        return WelviLinResult::FailedToOpenFile;
+    }
+    g_session.initialized = true;
+    return WelviLinResult::Success;
+}
+
+WelviLinResult welvilin_Finalize()
+{
+    std::lock_guard<std::mutex> lock(g_mutex);
+    g_session = Session();
+    return WelviLinResult::Success;
+}
+
+WelviLinResult welvilin_GetErrorDescriptionW(WelviLinResult result, uint32_t language, char16_t* description, size_t length, size_t* amountCopied)
+{
+    switch (language)
+    {
+        case 0x0000: case 0x0409: case 0x040C: case 0x0407: case 0x0411: case 0x0412: case 0x0804:
+            break;
+        default:
+            return WelviLinResult::InternalBadArgument;
+    }
+    const char* known = Description(result);
+    std::u16string text = ToUtf16(known != nullptr ? known : "Error " + std::to_string(static_cast<int32_t>(result)) + ".");
+    if (description == nullptr)
+    {
+        *amountCopied = text.size();
+        return WelviLinResult::Success;
+    }
+    size_t count = text.size() < length ? text.size() : length;
+    text.copy(description, count);
+    *amountCopied = count;
+    return WelviLinResult::Success;
+}
+
+WelviLinResult welvilin_CompareVersionsW(const char16_t* version1, uint32_t compareOperator, const char16_t* version2, int32_t* isSatisfied)
+{
+    if (compareOperator < 1 || compareOperator > 6)
+    {
+        return WelviLinResult::CompareVersionsInvalidOperator;
+    }
+    std::string left = ToUtf8(version1);
+    std::string right = ToUtf8(version2);
+    if (left.empty() || right.empty())
+    {
+        return WelviLinResult::InvalidVersionString;
+    }
+    *isSatisfied = Satisfies(CompareVersions(left, right), compareOperator) ? 1 : 0;
+    return WelviLinResult::Success;
+}
+
+WelviLinResult welvilin_OpenRequest(uint32_t* requestHandle)
+{
+    std::lock_guard<std::mutex> lock(g_mutex);
+    if (!g_session.initialized)
+    {
+        return WelviLinResult::InternalInvalidObjectState;
+    }
+    *requestHandle = g_nextHandle++;
+    g_requests[*requestHandle] = std::make_shared<Request>();
+    return WelviLinResult::Success;
+}
+
+WelviLinResult welvilin_SetRequestOption_bool(uint32_t requestHandle, WelviLinRequestOption requestOption, int32_t value)
+{
+    return SetOption(requestHandle, requestOption, Number(value != 0 ? 1 : 0));
+}
+
+WelviLinResult welvilin_SetRequestOption_i64(uint32_t requestHandle, WelviLinRequestOption requestOption, int64_t value)
+{
+    return SetOption(requestHandle, requestOption, Number(static_cast<uint64_t>(value)));
+}
+
+WelviLinResult welvilin_SetRequestOption_u64(uint32_t requestHandle, WelviLinRequestOption requestOption, uint64_t value)
+{
+    return SetOption(requestHandle, requestOption, Number(value));
+}
+
+WelviLinResult welvilin_SetRequestOption_sizet(uint32_t requestHandle, WelviLinRequestOption requestOption, size_t value)
+{
+    return SetOption(requestHandle, requestOption, Number(value));
+}
+
+WelviLinResult welvilin_SetRequestOption_wstr(uint32_t requestHandle, WelviLinRequestOption requestOption, const char16_t* value)
+{
+    Option option;
+    option.text = ToUtf8(value);
+    return SetOption(requestHandle, requestOption, option);
+}
+
+WelviLinResult welvilin_SetRequestOption_wstrarray(uint32_t requestHandle, WelviLinRequestOption requestOption, const char16_t** value, uint64_t count)
+{
+    Option option;
+    for (uint64_t i = 0; i < count; i++)
+    {
+        option.list.push_back(ToUtf8(value[i]));
+    }
+    return SetOption(requestHandle, requestOption, option);
+}
+
+WelviLinResult welvilin_SetRequestOption_obj(uint32_t requestHandle, WelviLinRequestOption requestOption, void* value)
+{
+    return SetOption(requestHandle, requestOption, Pointer(value));
+}
+
+WelviLinResult welvilin_SetRequestOption_func(uint32_t requestHandle, WelviLinRequestOption requestOption, void* value)
+{
+    return SetOption(requestHandle, requestOption, Pointer(value));
+}
+
+WelviLinResult welvilin_PerformRequest(uint32_t requestHandle, WelviLinRequestType requestType)
+{
+    return Start(requestHandle, requestType, false);
+}
+
+WelviLinResult welvilin_PerformRequestAsync(uint32_t requestHandle, WelviLinRequestType requestType)
+{
+    return Start(requestHandle, requestType, true);
+}
+
+WelviLinResult welvilin_WaitUntilRequestCompletes(uint32_t requestHandle)
+{
+    std::unique_lock<std::mutex> lock(g_mutex);
+    std::shared_ptr<Request> request = FindRequest(requestHandle);
+    if (request == nullptr)
+    {
+        return WelviLinResult::InvalidRequestHandle;
+    }
+    if (!request->running && !request->completed)
+    {
+        return WelviLinResult::InternalInvalidObjectState;
+    }
+    request->finished.wait(lock, [&request] { return !request->running; });
+    return request->result;
+}
+
+WelviLinResult welvilin_IsRequestCompleted(uint32_t requestHandle)
+{
+    std::lock_guard<std::mutex> lock(g_mutex);
+    std::shared_ptr<Request> request = FindRequest(requestHandle);
+    if (request == nullptr)
+    {
+        return WelviLinResult::InvalidRequestHandle;
+    }
+    return request->completed ? WelviLinResult::Success : WelviLinResult::InternalInvalidObjectState;
+}
+
+WelviLinResult welvilin_CancelRequest(uint32_t requestHandle)
+{
+    std::lock_guard<std::mutex> lock(g_mutex);
+    std::shared_ptr<Request> request = FindRequest(requestHandle);
+    if (request == nullptr)
+    {
+        return WelviLinResult::InvalidRequestHandle;
+    }
+    request->cancelled = true;
+    return WelviLinResult::Success;
+}
+
+WelviLinResult welvilin_GetRequestCompletedOption_bool(uint32_t requestHandle, uint32_t requestCompletedOption, intptr_t* value)
+{
+    std::lock_guard<std::mutex> lock(g_mutex);
+    std::shared_ptr<Request> request = FindRequest(requestHandle);
+    if (request == nullptr)
+    {
+        return WelviLinResult::InvalidRequestHandle;
+    }
+    return request->resultsReady ? WelviLinResult::InternalBadArgument : WelviLinResult::InternalInvalidObjectState;
+}
+
+WelviLinResult welvilin_GetRequestCompletedOption_sizet(uint32_t requestHandle, uint32_t requestCompletedOption, intptr_t* value)
+{
+    return welvilin_GetRequestCompletedOption_bool(requestHandle, requestCompletedOption, value);
+}
+
+WelviLinResult welvilin_GetRequestCompletedOption_obj(uint32_t requestHandle, uint32_t requestCompletedOption, intptr_t* value)
+{
+    return welvilin_GetRequestCompletedOption_bool(requestHandle, requestCompletedOption, value);
+}
+
+WelviLinResult welvilin_GetRequestCompletedOption_wstr(uint32_t requestHandle, uint32_t requestCompletedOption, intptr_t* value)
+{
+    std::lock_guard<std::mutex> lock(g_mutex);
+    return FindRequest(requestHandle) == nullptr ? WelviLinResult::InvalidRequestHandle : WelviLinResult::InternalBadArgument;
+}
+
+WelviLinResult welvilin_GetRequestErrorInfo(uint32_t requestHandle, WELVILIN_EXCEPTION_INFO** errorInfo)
+{
+    std::lock_guard<std::mutex> lock(g_mutex);
+    std::shared_ptr<Request> request = FindRequest(requestHandle);
+    if (request == nullptr)
+    {
+        return WelviLinResult::InvalidRequestHandle;
+    }
+    *errorInfo = request->results != nullptr ? request->results->errorInfo : nullptr;
+    return WelviLinResult::Success;
+}
+
+WelviLinResult welvilin_ResetRequest(uint32_t requestHandle)
+{
+    std::lock_guard<std::mutex> lock(g_mutex);
+    std::shared_ptr<Request> request = FindRequest(requestHandle);
+    if (request == nullptr)
+    {
+        return WelviLinResult::InvalidRequestHandle;
+    }
+    if (request->running)
+    {
+        return WelviLinResult::InternalInvalidObjectState;
+    }
+    request->options.clear();
+    request->results.reset();
+    request->resultsReady = false;
+    request->completed = false;
+    request->result = WelviLinResult::Success;
+    return WelviLinResult::Success;
+}
+
+WelviLinResult welvilin_CloseRequest(uint32_t requestHandle)
+{
+    std::lock_guard<std::mutex> lock(g_mutex);
+    return g_requests.erase(requestHandle) == 0 ? WelviLinResult::InvalidRequestHandle : WelviLinResult::Success;
+}
+
+} // extern "C"
