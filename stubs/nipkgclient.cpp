@@ -8,6 +8,7 @@
 #include <atomic>
 #include <condition_variable>
 #include <cstdint>
+#include <cctype>
 #include <cstdlib>
 #include <fstream>
 #include <map>
@@ -28,12 +29,25 @@ enum class WelviLinResult : int32_t
 {
     Success = 0,
     InvalidRequestHandle = -125002,
+    RepositoryNameAlreadyTaken = -125006,
+    RepositoryUriAlreadyTaken = -125007,
     UnknownErrorOccuredInCallback = -125014,
     InvalidVersionString = -125016,
     FailedToOpenFile = -125024,
+    InvalidPath = -125025,
     UserCancelledRequest = -125029,
+    CouldNotDownloadRepository = -125031,
+    AttributeValueNotValidBoolean = -125035,
+    MissingAttributeColonSeparator = -125039,
     EmptyConfigAttributeName = -125045,
+    CannotLoadRepository = -125048,
     CompareVersionsInvalidOperator = -125055,
+    PackagePathCannotBeEmpty = -125063,
+    SettingNotConfigurable = -125069,
+    EmptyRepositoryName = -125072,
+    EmptyRepositoryUri = -125073,
+    RepositoryDoesNotExist = -125079,
+    ProxyAuthenticationRequired = -125092,
     InternalBadArgument = -125200,
     InternalNotImplemented = -125201,
     InternalUndefinedError = -125202,
@@ -47,19 +61,31 @@ enum class WelviLinRequestOption : uint32_t
     OnCallbackProgress = 3,
     OnCallbackCompleted = 4,
     UserData = 5,
+    PackagePath = 20,
+    RepositoryUri = 22,
+    RepositoryName = 23,
     ConfigurationAttributeName = 26,
     ConfigurationAttributeValue = 27,
 };
 
 enum class WelviLinRequestType : uint32_t
 {
+    PoolListAvailablePackages = 1,
     ConfigurationGet = 4,
     ConfigurationSet = 5,
+    ConfigurationRepositoryAdd = 6,
+    ConfigurationRepositoryRemove = 7,
+    ConfigurationRepositoryEdit = 8,
+    ConfigurationRepositoryList = 9,
+    RepositoryUpdate = 14,
+    PackageListFields = 24,
 };
 
 enum class WelviLinActionType : uint32_t
 {
     TransactionProgress = 1,
+    Updating = 14,
+    ReadingRepositoryMetadata = 17,
 };
 
 enum class WelviLinWarningType : uint32_t
@@ -78,6 +104,72 @@ struct WELVILIN_CONFIG_INFO
 {
     const char16_t* KeyName;
     const char16_t* Value;
+};
+
+struct WELVILIN_REPO_INFO
+{
+    const char16_t* Name;
+    int32_t Enabled;
+    int32_t Configurable;
+    const char16_t* Uri;
+    size_t AttributesLength;
+    const char16_t** AttributeNames;
+    const char16_t** AttributeValues;
+};
+
+struct WELVILIN_PACKAGE_INFO
+{
+    const char16_t* PackageName;
+    const char16_t* Source;
+    const char16_t* Version;
+    const char16_t* Section;
+    int32_t Priority;
+    const char16_t* Architecture;
+    int32_t Essential;
+    size_t DependsLength;
+    const char16_t** Depends;
+    size_t PreDependsLength;
+    const char16_t** PreDepends;
+    size_t RecommendsLength;
+    const char16_t** Recommends;
+    size_t SuggestsLength;
+    const char16_t** Suggests;
+    size_t BreaksLength;
+    const char16_t** Breaks;
+    size_t ConflictsLength;
+    const char16_t** Conflicts;
+    size_t ProvidesLength;
+    const char16_t** Provides;
+    size_t ReplacesLength;
+    const char16_t** Replaces;
+    size_t EnhancesLength;
+    const char16_t** Enhances;
+    int32_t InstalledSize;
+    const char16_t* Maintainer;
+    const char16_t* Description;
+    const char16_t* Homepage;
+    int32_t Size;
+    const char16_t* Filename;
+    int32_t Plugin;
+    const char16_t* RepositoryName;
+    size_t AttributesLength;
+    const char16_t** AttributeNames;
+    const char16_t** AttributeValues;
+};
+
+struct WELVILIN_GENERAL_WARNING_INFO
+{
+    WelviLinResult code;
+    const char16_t* fileName;
+    int64_t lineNumber;
+    size_t paramsLength;
+    const char16_t** parameters;
+};
+
+struct WELVILIN_PROXY_AUTHENTICATION_REQUIRED_INFO_W
+{
+    const char16_t* remoteUrl;
+    const char16_t* proxyUrl;
 };
 
 struct WELVILIN_EXCEPTION_INFO
@@ -167,6 +259,50 @@ std::string Trim(const std::string& text)
 // Ordered name/value pairs: configuration keys, feed attributes and package fields.
 typedef std::vector<std::pair<std::string, std::string>> Fields;
 
+const std::string* Find(const Fields& fields, const std::string& name)
+{
+    for (const auto& field : fields)
+    {
+        if (field.first == name)
+        {
+            return &field.second;
+        }
+    }
+    return nullptr;
+}
+
+std::string Get(const Fields& fields, const std::string& name)
+{
+    const std::string* value = Find(fields, name);
+    return value != nullptr ? *value : std::string();
+}
+
+std::string Lower(std::string text)
+{
+    for (char& c : text)
+    {
+        c = static_cast<char>(std::tolower(static_cast<unsigned char>(c)));
+    }
+    return text;
+}
+
+// Splits at commas and trims each part; empty parts are left out.
+std::vector<std::string> SplitList(const std::string& text, char separator = ',')
+{
+    std::vector<std::string> parts;
+    std::stringstream stream(text);
+    std::string part;
+    while (std::getline(stream, part, separator))
+    {
+        part = Trim(part);
+        if (!part.empty())
+        {
+            parts.push_back(part);
+        }
+    }
+    return parts;
+}
+
 void Set(Fields& fields, const std::string& name, const std::string& value)
 {
     for (auto& field : fields)
@@ -212,13 +348,179 @@ private:
 };
 
 // ---------------------------------------------------------------------------------------------
+// Packages: stanzas of "Field: value" lines
+
+struct Package
+{
+    Fields fields;
+    std::string repository;
+
+    std::string Name() const { return Get(fields, "Package"); }
+    std::string Version() const { return Get(fields, "Version"); }
+};
+
+// Reads stanzas. A line that is neither a field, a continuation nor blank is handed to
+// onBadLine with its number; parsing stops when onBadLine answers false.
+template <class BadLine>
+bool ParseStanzas(std::istream& in, std::vector<Package>& packages, BadLine onBadLine)
+{
+    Package current;
+    std::string line;
+    std::string lastField;
+    for (long number = 1; std::getline(in, line); number++)
+    {
+        if (!line.empty() && line.back() == '\r')
+        {
+            line.pop_back();
+        }
+        size_t colon = line.find(':');
+        if (Trim(line).empty())
+        {
+            if (!current.fields.empty())
+            {
+                packages.push_back(current);
+            }
+            current = Package();
+            lastField.clear();
+        }
+        else if ((line[0] == ' ' || line[0] == '\t') && !lastField.empty())
+        {
+            std::string value = Get(current.fields, lastField) + "\n" + Trim(line);
+            Set(current.fields, lastField, value);
+        }
+        else if (colon != std::string::npos && line[0] != ' ' && line[0] != '\t')
+        {
+            lastField = Trim(line.substr(0, colon));
+            Set(current.fields, lastField, Trim(line.substr(colon + 1)));
+        }
+        else if (!onBadLine(number, line))
+        {
+            return false;
+        }
+    }
+    if (!current.fields.empty())
+    {
+        packages.push_back(current);
+    }
+    return true;
+}
+
+int PriorityNumber(const std::string& priority)
+{
+    const char* names[] = {"essential", "required", "important", "standard", "optional", "extra"};
+    for (int i = 0; i < 6; i++)
+    {
+        if (Lower(priority) == names[i]) return i + 1;
+    }
+    return 0;
+}
+
+int PluginNumber(const std::string& plugin)
+{
+    const char* names[] = {"file", "wininst", "opkg", "simple", "eula"};
+    for (int i = 0; i < 5; i++)
+    {
+        if (plugin == names[i]) return i + 1;
+    }
+    return 0;
+}
+
+// Fills a package record from a stanza; every field without a member becomes an attribute.
+void FillPackageInfo(Arena& arena, const Package& package, WELVILIN_PACKAGE_INFO& info)
+{
+    auto text = [&](const char* name) -> const char16_t*
+    {
+        const std::string* value = Find(package.fields, name);
+        return value != nullptr ? arena.String(*value) : nullptr;
+    };
+    auto list = [&](const char* name, size_t& length, const char16_t**& items)
+    {
+        std::vector<std::string> parts = SplitList(Get(package.fields, name));
+        length = parts.size();
+        items = arena.Strings(parts);
+    };
+    info = WELVILIN_PACKAGE_INFO();
+    info.PackageName = text("Package");
+    info.Source = text("Source");
+    info.Version = text("Version");
+    info.Section = text("Section");
+    info.Priority = PriorityNumber(Get(package.fields, "Priority"));
+    info.Architecture = text("Architecture");
+    info.Essential = Lower(Get(package.fields, "Essential")) == "yes" ? 1 : 0;
+    list("Depends", info.DependsLength, info.Depends);
+    list("Pre-Depends", info.PreDependsLength, info.PreDepends);
+    list("Recommends", info.RecommendsLength, info.Recommends);
+    list("Suggests", info.SuggestsLength, info.Suggests);
+    list("Breaks", info.BreaksLength, info.Breaks);
+    list("Conflicts", info.ConflictsLength, info.Conflicts);
+    list("Provides", info.ProvidesLength, info.Provides);
+    list("Replaces", info.ReplacesLength, info.Replaces);
+    list("Enhances", info.EnhancesLength, info.Enhances);
+    info.InstalledSize = std::atoi(Get(package.fields, "Installed-Size").c_str());
+    info.Maintainer = text("Maintainer");
+    info.Description = text("Description");
+    info.Homepage = text("Homepage");
+    info.Size = std::atoi(Get(package.fields, "Size").c_str());
+    info.Filename = text("Filename");
+    info.Plugin = PluginNumber(Get(package.fields, "Plugin"));
+    info.RepositoryName = package.repository.empty() ? nullptr : arena.String(package.repository);
+
+    const std::vector<std::string> members = {"Package", "Source", "Version", "Section", "Priority",
+        "Architecture", "Essential", "Depends", "Pre-Depends", "Recommends", "Suggests", "Breaks",
+        "Conflicts", "Provides", "Replaces", "Enhances", "Installed-Size", "Maintainer",
+        "Description", "Homepage", "Size", "Filename", "Plugin", "RepositoryName"};
+    std::vector<std::string> names;
+    std::vector<std::string> values;
+    for (const auto& field : package.fields)
+    {
+        bool member = false;
+        for (const auto& name : members)
+        {
+            member = member || name == field.first;
+        }
+        if (!member)
+        {
+            names.push_back(field.first);
+            values.push_back(field.second);
+        }
+    }
+    info.AttributesLength = names.size();
+    info.AttributeNames = arena.Strings(names);
+    info.AttributeValues = arena.Strings(values);
+}
+
+// ---------------------------------------------------------------------------------------------
 // Session: the configuration file and what was loaded from it
+
+struct Feed
+{
+    std::string name;
+    std::string uri;
+    bool enabled = true;
+    bool configurable = true;
+    Fields attributes;
+    bool updated = false;
+    std::vector<Package> packages;
+};
 
 struct Session
 {
     bool initialized = false;
     std::string configPath;
     Fields config;
+    std::vector<Feed> feeds;
+
+    Feed* FindFeed(const std::string& name)
+    {
+        for (auto& feed : feeds)
+        {
+            if (feed.name == name)
+            {
+                return &feed;
+            }
+        }
+        return nullptr;
+    }
 };
 
 bool LoadConfiguration(Session& session)
@@ -236,6 +538,11 @@ bool LoadConfiguration(Session& session)
         if (line.size() > 1 && line.front() == '[' && line.back() == ']')
         {
             section = Trim(line.substr(1, line.size() - 2));
+            if (section.compare(0, 5, "feed ") == 0)
+            {
+                session.feeds.push_back(Feed());
+                session.feeds.back().name = Trim(section.substr(5));
+            }
             continue;
         }
         size_t equals = line.find('=');
@@ -249,6 +556,14 @@ bool LoadConfiguration(Session& session)
         {
             Set(session.config, key, value);
         }
+        else if (section.compare(0, 5, "feed ") == 0)
+        {
+            Feed& feed = session.feeds.back();
+            if (key == "uri") feed.uri = value;
+            else if (key == "enabled") feed.enabled = value == "true";
+            else if (key == "configurable") feed.configurable = value == "true";
+            else Set(feed.attributes, key, value);
+        }
     }
     return true;
 }
@@ -261,6 +576,22 @@ void SaveConfiguration(const Session& session)
     {
         out << key.first << '=' << key.second << '\n';
     }
+    for (const auto& feed : session.feeds)
+    {
+        out << "\n[feed " << feed.name << "]\nuri=" << feed.uri
+            << "\nenabled=" << (feed.enabled ? "true" : "false")
+            << "\nconfigurable=" << (feed.configurable ? "true" : "false") << '\n';
+        for (const auto& attribute : feed.attributes)
+        {
+            out << attribute.first << '=' << attribute.second << '\n';
+        }
+    }
+}
+
+// The folder of a feed uri: a plain path or a file:// URI.
+std::string FeedFolder(const std::string& uri)
+{
+    return uri.compare(0, 7, "file://") == 0 ? uri.substr(7) : uri;
 }
 
 // ---------------------------------------------------------------------------------------------
@@ -433,6 +764,265 @@ WelviLinResult ConfigurationSet(Work& work)
     return WelviLinResult::Success;
 }
 
+// Reads a file of stanzas, raising a general warning for each bad line; a refused warning
+// fails the request at that line of the file.
+WelviLinResult ReadStanzaFile(Work& work, const std::string& path, std::istream& in, std::vector<Package>& packages)
+{
+    WelviLinResult result = WelviLinResult::Success;
+    ParseStanzas(in, packages, [&](long number, const std::string& line)
+    {
+        Arena arena;
+        WELVILIN_GENERAL_WARNING_INFO warning = {WelviLinResult::MissingAttributeColonSeparator, arena.String(path), number, 1, arena.Strings({line})};
+        if (work.Warn(WelviLinWarningType::GeneralWarning, &warning))
+        {
+            return true;
+        }
+        result = work.Fail(WelviLinResult::MissingAttributeColonSeparator, {line}, path, number);
+        return false;
+    });
+    return result;
+}
+
+// Hands one package record per package to the data callback.
+WelviLinResult SendPackages(Work& work, const std::vector<Package>& packages)
+{
+    for (const auto& package : packages)
+    {
+        if (work.Cancelled())
+        {
+            return WelviLinResult::UserCancelledRequest;
+        }
+        Arena arena;
+        WELVILIN_PACKAGE_INFO info;
+        FillPackageInfo(arena, package, info);
+        WelviLinResult result = work.Data(&info, sizeof(info));
+        if (result != WelviLinResult::Success)
+        {
+            return result;
+        }
+    }
+    return WelviLinResult::Success;
+}
+
+WelviLinResult RepositoryAdd(Work& work)
+{
+    std::string uri = work.Text(WelviLinRequestOption::RepositoryUri);
+    std::string name = work.Text(WelviLinRequestOption::RepositoryName);
+    if (name.empty())
+    {
+        return work.Fail(WelviLinResult::EmptyRepositoryName, {});
+    }
+    if (uri.empty())
+    {
+        return work.Fail(WelviLinResult::EmptyRepositoryUri, {name});
+    }
+    std::lock_guard<std::mutex> lock(g_mutex);
+    for (const auto& feed : g_session.feeds)
+    {
+        if (feed.name == name)
+        {
+            return work.Fail(WelviLinResult::RepositoryNameAlreadyTaken, {name});
+        }
+        if (feed.uri == uri)
+        {
+            return work.Fail(WelviLinResult::RepositoryUriAlreadyTaken, {uri});
+        }
+    }
+    g_session.feeds.push_back(Feed());
+    g_session.feeds.back().name = name;
+    g_session.feeds.back().uri = uri;
+    SaveConfiguration(g_session);
+    return WelviLinResult::Success;
+}
+
+// Finds the feed that an edit or a removal changes (call with the lock held).
+WelviLinResult FindConfigurableFeed(Work& work, Feed*& feed)
+{
+    std::string name = work.Text(WelviLinRequestOption::RepositoryName);
+    feed = g_session.FindFeed(name);
+    if (feed == nullptr)
+    {
+        return work.Fail(WelviLinResult::RepositoryDoesNotExist, {name});
+    }
+    return feed->configurable ? WelviLinResult::Success : work.Fail(WelviLinResult::SettingNotConfigurable, {name});
+}
+
+WelviLinResult RepositoryEdit(Work& work)
+{
+    std::lock_guard<std::mutex> lock(g_mutex);
+    Feed* feed = nullptr;
+    WelviLinResult result = FindConfigurableFeed(work, feed);
+    if (result != WelviLinResult::Success)
+    {
+        return result;
+    }
+    std::string attribute = work.Text(WelviLinRequestOption::ConfigurationAttributeName);
+    std::string value = work.Text(WelviLinRequestOption::ConfigurationAttributeValue);
+    std::string flag = Lower(value);
+    if (attribute == "Enabled")
+    {
+        if (flag != "true" && flag != "yes" && flag != "1" && flag != "false" && flag != "no" && flag != "0")
+        {
+            return work.Fail(WelviLinResult::AttributeValueNotValidBoolean, {value});
+        }
+        feed->enabled = flag == "true" || flag == "yes" || flag == "1";
+    }
+    else if (attribute == "Uri")
+    {
+        if (value.empty())
+        {
+            return work.Fail(WelviLinResult::EmptyRepositoryUri, {feed->name});
+        }
+        feed->uri = value;
+    }
+    else
+    {
+        Set(feed->attributes, attribute, value);
+    }
+    SaveConfiguration(g_session);
+    return WelviLinResult::Success;
+}
+
+WelviLinResult RepositoryRemove(Work& work)
+{
+    std::lock_guard<std::mutex> lock(g_mutex);
+    Feed* feed = nullptr;
+    WelviLinResult result = FindConfigurableFeed(work, feed);
+    if (result != WelviLinResult::Success)
+    {
+        return result;
+    }
+    g_session.feeds.erase(g_session.feeds.begin() + (feed - g_session.feeds.data()));
+    SaveConfiguration(g_session);
+    return WelviLinResult::Success;
+}
+
+WelviLinResult RepositoryList(Work& work)
+{
+    std::vector<Feed> feeds;
+    {
+        std::lock_guard<std::mutex> lock(g_mutex);
+        feeds = g_session.feeds;
+    }
+    for (const auto& feed : feeds)
+    {
+        if (work.Cancelled())
+        {
+            return WelviLinResult::UserCancelledRequest;
+        }
+        Arena arena;
+        std::vector<std::string> names;
+        std::vector<std::string> values;
+        for (const auto& attribute : feed.attributes)
+        {
+            names.push_back(attribute.first);
+            values.push_back(attribute.second);
+        }
+        WELVILIN_REPO_INFO info = {arena.String(feed.name), feed.enabled, feed.configurable, arena.String(feed.uri),
+                                   names.size(), arena.Strings(names), arena.Strings(values)};
+        WelviLinResult result = work.Data(&info, sizeof(info));
+        if (result != WelviLinResult::Success)
+        {
+            return result;
+        }
+    }
+    return WelviLinResult::Success;
+}
+
+// Reads a feed's Packages file into the pool.
+WelviLinResult RepositoryUpdate(Work& work)
+{
+    std::string name = work.Text(WelviLinRequestOption::RepositoryName);
+    std::string uri;
+    std::string proxy;
+    {
+        std::lock_guard<std::mutex> lock(g_mutex);
+        Feed* feed = g_session.FindFeed(name);
+        if (feed == nullptr)
+        {
+            return work.Fail(WelviLinResult::RepositoryDoesNotExist, {name});
+        }
+        uri = feed->uri;
+        proxy = Get(g_session.config, "proxy.server");
+    }
+    work.Progress(WelviLinActionType::Updating, 0, name);
+    if (!proxy.empty())
+    {
+        Arena arena;
+        WELVILIN_PROXY_AUTHENTICATION_REQUIRED_INFO_W warning = {arena.String(uri), arena.String(proxy)};
+        if (!work.Warn(WelviLinWarningType::ProxyAuthenticationRequired, &warning))
+        {
+            return work.Fail(WelviLinResult::ProxyAuthenticationRequired, {uri, proxy});
+        }
+    }
+    if (uri.compare(0, 7, "http://") == 0 || uri.compare(0, 8, "https://") == 0)
+    {
+        return work.Fail(WelviLinResult::CouldNotDownloadRepository, {uri});
+    }
+    if (work.Cancelled())
+    {
+        return WelviLinResult::UserCancelledRequest;
+    }
+    std::string path = FeedFolder(uri) + "/Packages";
+    work.Progress(WelviLinActionType::ReadingRepositoryMetadata, 0, path);
+    std::ifstream in(path);
+    if (!in)
+    {
+        return work.Fail(WelviLinResult::CannotLoadRepository, {path});
+    }
+    std::vector<Package> packages;
+    WelviLinResult result = ReadStanzaFile(work, path, in, packages);
+    if (result != WelviLinResult::Success)
+    {
+        return result;
+    }
+    for (auto& package : packages)
+    {
+        package.repository = name;
+    }
+    std::lock_guard<std::mutex> lock(g_mutex);
+    Feed* feed = g_session.FindFeed(name);
+    if (feed != nullptr)
+    {
+        feed->packages = packages;
+        feed->updated = true;
+    }
+    return WelviLinResult::Success;
+}
+
+WelviLinResult ListAvailablePackages(Work& work)
+{
+    std::vector<Package> packages;
+    {
+        std::lock_guard<std::mutex> lock(g_mutex);
+        for (const auto& feed : g_session.feeds)
+        {
+            if (feed.enabled && feed.updated)
+            {
+                packages.insert(packages.end(), feed.packages.begin(), feed.packages.end());
+            }
+        }
+    }
+    return SendPackages(work, packages);
+}
+
+WelviLinResult ListFields(Work& work)
+{
+    std::string path = work.Text(WelviLinRequestOption::PackagePath);
+    if (path.empty())
+    {
+        return work.Fail(WelviLinResult::PackagePathCannotBeEmpty, {});
+    }
+    std::ifstream in(path);
+    if (!in)
+    {
+        return work.Fail(WelviLinResult::InvalidPath, {path});
+    }
+    std::vector<Package> packages;
+    WelviLinResult result = ReadStanzaFile(work, path, in, packages);
+    return result != WelviLinResult::Success ? result : SendPackages(work, packages);
+}
+
 WelviLinResult Dispatch(Work& work)
 {
     switch (work.type)
@@ -441,6 +1031,20 @@ WelviLinResult Dispatch(Work& work)
             return ConfigurationGet(work);
         case WelviLinRequestType::ConfigurationSet:
             return ConfigurationSet(work);
+        case WelviLinRequestType::ConfigurationRepositoryAdd:
+            return RepositoryAdd(work);
+        case WelviLinRequestType::ConfigurationRepositoryEdit:
+            return RepositoryEdit(work);
+        case WelviLinRequestType::ConfigurationRepositoryRemove:
+            return RepositoryRemove(work);
+        case WelviLinRequestType::ConfigurationRepositoryList:
+            return RepositoryList(work);
+        case WelviLinRequestType::RepositoryUpdate:
+            return RepositoryUpdate(work);
+        case WelviLinRequestType::PoolListAvailablePackages:
+            return ListAvailablePackages(work);
+        case WelviLinRequestType::PackageListFields:
+            return ListFields(work);
         default:
             return work.Fail(WelviLinResult::InternalNotImplemented, {});
     }
@@ -628,12 +1232,25 @@ const char* Description(WelviLinResult result)
     {
         case WelviLinResult::Success: return "The operation completed successfully.";
         case WelviLinResult::InvalidRequestHandle: return "The request handle is not valid.";
+        case WelviLinResult::RepositoryNameAlreadyTaken: return "A feed with this name is already configured.";
+        case WelviLinResult::RepositoryUriAlreadyTaken: return "A feed with this URI is already configured.";
         case WelviLinResult::UnknownErrorOccuredInCallback: return "An unknown error occurred in a callback.";
         case WelviLinResult::InvalidVersionString: return "The version string is not valid.";
         case WelviLinResult::FailedToOpenFile: return "The file could not be opened.";
+        case WelviLinResult::InvalidPath: return "The path does not exist.";
         case WelviLinResult::UserCancelledRequest: return "The request was cancelled.";
+        case WelviLinResult::CouldNotDownloadRepository: return "The feed could not be downloaded.";
+        case WelviLinResult::AttributeValueNotValidBoolean: return "The attribute value is not a valid boolean.";
+        case WelviLinResult::MissingAttributeColonSeparator: return "A line of the file has no colon between the field name and its value.";
         case WelviLinResult::EmptyConfigAttributeName: return "The configuration attribute name is empty.";
+        case WelviLinResult::CannotLoadRepository: return "The feed's package list could not be loaded.";
         case WelviLinResult::CompareVersionsInvalidOperator: return "The version compare operator is not valid.";
+        case WelviLinResult::PackagePathCannotBeEmpty: return "The package path cannot be empty.";
+        case WelviLinResult::SettingNotConfigurable: return "The setting is not configurable.";
+        case WelviLinResult::EmptyRepositoryName: return "The feed name is empty.";
+        case WelviLinResult::EmptyRepositoryUri: return "The feed URI is empty.";
+        case WelviLinResult::RepositoryDoesNotExist: return "The feed does not exist.";
+        case WelviLinResult::ProxyAuthenticationRequired: return "The proxy server requires authentication.";
         case WelviLinResult::InternalBadArgument: return "An argument is not valid.";
         case WelviLinResult::InternalNotImplemented: return "The operation is not implemented.";
         case WelviLinResult::InternalUndefinedError: return "An undefined error occurred.";

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using Xunit;
 
@@ -34,6 +35,47 @@ namespace NationalInstruments.PackageManagement.Api.Tests
         {
             Assert.Equal(WelviLinResult.Success, started);
             return request.WaitUntilRequestCompletes();
+        }
+
+        /// <summary>
+        /// Writes a feed folder holding a Packages file and returns its path.
+        /// </summary>
+        public string WriteFeed(string name, string packages)
+        {
+            string folder = Path.Combine(Folder, name);
+            Directory.CreateDirectory(folder);
+            File.WriteAllText(Path.Combine(folder, "Packages"), packages);
+            return folder;
+        }
+
+        /// <summary>
+        /// Writes a feed, adds it to the configuration and updates it.
+        /// </summary>
+        public void AddFeed(string name, string packages)
+        {
+            string uri = WriteFeed(name, packages);
+            Assert.Equal(WelviLinResult.Success, Complete(Manager.AddRepositoryConfiguration(uri, name, null, out ClientLibraryRequest add), add));
+            Assert.Equal(WelviLinResult.Success, Complete(Manager.UpdateRepository(name, null, out ClientLibraryRequest update), update));
+        }
+
+        public List<PackageMetadata> AvailablePackages()
+        {
+            var packages = new List<PackageMetadata>();
+            EventHandler<PackageMetadataEventArgs> handler = (sender, e) => packages.Add(e.PackageMetadata);
+            Manager.PackageMetadataAvailable += handler;
+            Assert.Equal(WelviLinResult.Success, Complete(Manager.GetAvailablePackages(null, out ClientLibraryRequest request), request));
+            Manager.PackageMetadataAvailable -= handler;
+            return packages;
+        }
+
+        public List<RepositoryConfiguration> Feeds()
+        {
+            var feeds = new List<RepositoryConfiguration>();
+            EventHandler<RepositoryConfigurationAvailableEventArgs> handler = (sender, e) => feeds.Add(e.RepositoryConfiguration);
+            Manager.RepositoryConfigurationAvailable += handler;
+            Assert.Equal(WelviLinResult.Success, Complete(Manager.GetRepositoryConfigurations(null, out ClientLibraryRequest request), request));
+            Manager.RepositoryConfigurationAvailable -= handler;
+            return feeds;
         }
 
         public void Dispose()
