@@ -12,13 +12,9 @@ namespace NationalInstruments.PackageManagement.Api
         NotSet = 0,
         [System.ComponentModel.Description("Overall progress")]
         TransactionProgress = 1,
-        /// <summary>
-        /// The template has one closing quote after %2% and no opening one, so the rendered text
-        /// shows a stray quote.
-        /// </summary>
-        [System.ComponentModel.Description("Transaction step '%1%' began for package %2%'")]
+        [System.ComponentModel.Description("Transaction step '%1%' began for package '%2%'")]
         SolverTransactionStepBegin = 2,
-        [System.ComponentModel.Description("Transaction step '%1%' ended for package %2%'")]
+        [System.ComponentModel.Description("Transaction step '%1%' ended for package '%2%'")]
         SolverTransactionStepEnd = 3,
         [System.ComponentModel.Description("Resolving dependencies for %1%")]
         ResolvingDependencies = 4,

@@ -33,7 +33,7 @@ namespace NationalInstruments.PackageManagement.Api
             {
                 "ActionTypeSolverTransactionStepBegin", new Dictionary<WelviLinLanguage, string>()
                 {
-                    { WelviLinLanguage.English, "Transaction step '%1%' began for package %2%'" },
+                    { WelviLinLanguage.English, "Transaction step '%1%' began for package '%2%'" },
                     { WelviLinLanguage.French, "" },
                     { WelviLinLanguage.German, "" },
                     { WelviLinLanguage.Japanese, "" },
@@ -44,7 +44,7 @@ namespace NationalInstruments.PackageManagement.Api
             {
                 "ActionTypeSolverTransactionStepEnd", new Dictionary<WelviLinLanguage, string>()
                 {
-                    { WelviLinLanguage.English, "Transaction step '%1%' ended for package %2%'" },
+                    { WelviLinLanguage.English, "Transaction step '%1%' ended for package '%2%'" },
                     { WelviLinLanguage.French, "" },
                     { WelviLinLanguage.German, "" },
                     { WelviLinLanguage.Japanese, "" },

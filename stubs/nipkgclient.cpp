@@ -33,6 +33,7 @@ enum class WelviLinResult : int32_t
     RepositoryUriAlreadyTaken = -125007,
     UnknownErrorOccuredInCallback = -125014,
     InvalidVersionString = -125016,
+    PackageDoesNotExist = -125022,
     FailedToOpenFile = -125024,
     InvalidPath = -125025,
     UserCancelledRequest = -125029,
@@ -43,15 +44,20 @@ enum class WelviLinResult : int32_t
     CannotLoadRepository = -125048,
     CompareVersionsInvalidOperator = -125055,
     PackagePathCannotBeEmpty = -125063,
+    UnsolvableTransaction = -125067,
+    EulasNotAccepted = -125068,
     SettingNotConfigurable = -125069,
     EmptyRepositoryName = -125072,
     EmptyRepositoryUri = -125073,
     RepositoryDoesNotExist = -125079,
+    EulaDisplayPackagesNotFound = -125080,
     ProxyAuthenticationRequired = -125092,
     InternalBadArgument = -125200,
     InternalNotImplemented = -125201,
     InternalUndefinedError = -125202,
     InternalInvalidObjectState = -125208,
+    SolverProblemJobUnknownPackage = -126106,
+    SolverProblemNothingProvidesDependency = -126110,
 };
 
 enum class WelviLinRequestOption : uint32_t
@@ -61,7 +67,15 @@ enum class WelviLinRequestOption : uint32_t
     OnCallbackProgress = 3,
     OnCallbackCompleted = 4,
     UserData = 5,
+    PackageNamesArray = 6,
+    ComplexInstallPackageNamesArray = 8,
+    ComplexUpgradePackageNamesArray = 10,
+    ComplexRemovePackageNamesArray = 12,
+    RepositoryNamesArray = 14,
+    Flags = 15,
+    PackageName = 19,
     PackagePath = 20,
+    PackageAction = 21,
     RepositoryUri = 22,
     RepositoryName = 23,
     ConfigurationAttributeName = 26,
@@ -71,6 +85,8 @@ enum class WelviLinRequestOption : uint32_t
 enum class WelviLinRequestType : uint32_t
 {
     PoolListAvailablePackages = 1,
+    PoolListInstalledPackages = 2,
+    PoolListUpgradable = 3,
     ConfigurationGet = 4,
     ConfigurationSet = 5,
     ConfigurationRepositoryAdd = 6,
@@ -78,14 +94,57 @@ enum class WelviLinRequestType : uint32_t
     ConfigurationRepositoryEdit = 8,
     ConfigurationRepositoryList = 9,
     RepositoryUpdate = 14,
+    PackageInvokeAction = 19,
+    PackageInstall = 20,
+    PackageUpgrade = 21,
+    PackageRemove = 22,
     PackageListFields = 24,
+    ListDisplayableEulas = 25,
+    ComplexSolverTransaction = 26,
 };
+
+enum class WelviLinRequestCompletedOption : uint32_t
+{
+    SolverProblemsArraySize = 14,
+    SolverProblemsArray = 15,
+    RecommendedPackagesArraySize = 16,
+    RecommendedPackagesArray = 17,
+    SuggestedPackagesArraySize = 18,
+    SuggestedPackagesArray = 19,
+    RebootNeeded = 20,
+    ForwardIncompatibility = 21,
+};
+
+enum class WelviLinSolverTransaction : uint32_t
+{
+    Install = 1,
+    Remove = 2,
+    Upgrade = 4,
+    Downgrade = 5,
+};
+
+// Transaction flags, as in src/WelviLinTransactionFlag.cs.
+const uint64_t Simulate = 1 << 7;
+const uint64_t AcceptLicenses = 1 << 12;
+
+// Solver solutions, as in src/WelviLinSolverSolution.cs.
+const uint32_t JobInstall = 16;
+
+// Plugin actions, as in src/WelviLinPluginAction.cs.
+const uint64_t LaunchExecutable = 1;
 
 enum class WelviLinActionType : uint32_t
 {
     TransactionProgress = 1,
+    SolverTransactionStepBegin = 2,
+    SolverTransactionStepEnd = 3,
+    ResolvingDependencies = 4,
+    Installing = 5,
+    Removing = 6,
+    Activating = 10,
     Updating = 14,
     ReadingRepositoryMetadata = 17,
+    GettingEulaDisplayInfo = 20,
 };
 
 enum class WelviLinWarningType : uint32_t
@@ -155,6 +214,45 @@ struct WELVILIN_PACKAGE_INFO
     size_t AttributesLength;
     const char16_t** AttributeNames;
     const char16_t** AttributeValues;
+};
+
+struct WELVILIN_SOLVER_OPERATION_INFO
+{
+    WelviLinSolverTransaction SolverTransactionType;
+    WELVILIN_PACKAGE_INFO* SourcePackageInfo;
+    WELVILIN_PACKAGE_INFO* TargetPackageInfo;
+};
+
+struct WELVILIN_SOLVER_SOLUTION_INFO
+{
+    uint32_t SolverSolution;
+    size_t SolutionIndex;
+    WELVILIN_PACKAGE_INFO* PackageInfo;
+    WELVILIN_PACKAGE_INFO* ReplacementPackageInfo;
+    const char16_t* RelationDependencyName;
+    const char16_t* RelationDependencyVersion;
+    const char16_t* RelationDependencyOperation;
+};
+
+struct WELVILIN_SOLVER_PROBLEM_INFO
+{
+    WelviLinResult Result;
+    WELVILIN_PACKAGE_INFO* SourcePackageInfo;
+    WELVILIN_PACKAGE_INFO* TargetPackageInfo;
+    const char16_t* RelationDependencyName;
+    const char16_t* RelationDependencyVersion;
+    const char16_t* RelationDependencyOperation;
+    size_t SolutionInfoArrayLength;
+    WELVILIN_SOLVER_SOLUTION_INFO* SolutionInfoArray;
+};
+
+struct WELVILIN_EULA_INFO
+{
+    WELVILIN_PACKAGE_INFO* EulaPackageInfo;
+    const char16_t* EulaFilePath;
+    const char* EulaContentType;
+    size_t PackagesArrayLength;
+    WELVILIN_PACKAGE_INFO* PackagesArray;
 };
 
 struct WELVILIN_GENERAL_WARNING_INFO
@@ -254,6 +352,98 @@ std::string Trim(const std::string& text)
     size_t first = text.find_first_not_of(" \t\r\n");
     size_t last = text.find_last_not_of(" \t\r\n");
     return first == std::string::npos ? std::string() : text.substr(first, last - first + 1);
+}
+
+// ---------------------------------------------------------------------------------------------
+// Versions: Debian ordering
+
+int CharacterOrder(char c)
+{
+    if (c >= 'A' && c <= 'Z') return c;
+    if (c >= 'a' && c <= 'z') return c;
+    if (c == '~') return -1;
+    if (c == 0) return 0;
+    return static_cast<unsigned char>(c) + 256;
+}
+
+bool IsDigit(char c)
+{
+    return c >= '0' && c <= '9';
+}
+
+// Compares alternating runs of non-digits (by CharacterOrder) and digits (by value).
+int ComparePart(const std::string& left, const std::string& right)
+{
+    size_t i = 0;
+    size_t j = 0;
+    while (i < left.size() || j < right.size())
+    {
+        while ((i < left.size() && !IsDigit(left[i])) || (j < right.size() && !IsDigit(right[j])))
+        {
+            int a = CharacterOrder(i < left.size() ? left[i] : 0);
+            int b = CharacterOrder(j < right.size() ? right[j] : 0);
+            if (a != b)
+            {
+                return a < b ? -1 : 1;
+            }
+            i++;
+            j++;
+        }
+        while (i < left.size() && left[i] == '0') i++;
+        while (j < right.size() && right[j] == '0') j++;
+        int firstDifference = 0;
+        while (i < left.size() && IsDigit(left[i]) && j < right.size() && IsDigit(right[j]))
+        {
+            if (firstDifference == 0)
+            {
+                firstDifference = left[i] - right[j];
+            }
+            i++;
+            j++;
+        }
+        if (i < left.size() && IsDigit(left[i])) return 1;
+        if (j < right.size() && IsDigit(right[j])) return -1;
+        if (firstDifference != 0) return firstDifference < 0 ? -1 : 1;
+    }
+    return 0;
+}
+
+// Splits [epoch:]upstream[-revision] and compares the three parts in turn.
+int CompareVersions(const std::string& left, const std::string& right)
+{
+    auto split = [](const std::string& version, long& epoch, std::string& upstream, std::string& revision)
+    {
+        size_t colon = version.find(':');
+        epoch = colon == std::string::npos ? 0 : std::atol(version.substr(0, colon).c_str());
+        upstream = colon == std::string::npos ? version : version.substr(colon + 1);
+        size_t dash = upstream.rfind('-');
+        revision = dash == std::string::npos ? std::string() : upstream.substr(dash + 1);
+        upstream = upstream.substr(0, dash);
+    };
+    long leftEpoch, rightEpoch;
+    std::string leftUpstream, rightUpstream, leftRevision, rightRevision;
+    split(left, leftEpoch, leftUpstream, leftRevision);
+    split(right, rightEpoch, rightUpstream, rightRevision);
+    if (leftEpoch != rightEpoch)
+    {
+        return leftEpoch < rightEpoch ? -1 : 1;
+    }
+    int upstream = ComparePart(leftUpstream, rightUpstream);
+    return upstream != 0 ? upstream : ComparePart(leftRevision, rightRevision);
+}
+
+// Operators as WelviLinCompareOperatorType: 1 <, 2 <=, 3 =, 4 !=, 5 >=, 6 >.
+bool Satisfies(int comparison, uint32_t compareOperator)
+{
+    switch (compareOperator)
+    {
+        case 1: return comparison < 0;
+        case 2: return comparison <= 0;
+        case 3: return comparison == 0;
+        case 4: return comparison != 0;
+        case 5: return comparison >= 0;
+        default: return comparison > 0;
+    }
 }
 
 // Ordered name/value pairs: configuration keys, feed attributes and package fields.
@@ -405,6 +595,23 @@ bool ParseStanzas(std::istream& in, std::vector<Package>& packages, BadLine onBa
     return true;
 }
 
+void WriteStanzas(std::ostream& out, const std::vector<Package>& packages)
+{
+    for (const auto& package : packages)
+    {
+        for (const auto& field : package.fields)
+        {
+            std::string value = field.second;
+            for (size_t at = value.find('\n'); at != std::string::npos; at = value.find('\n', at + 2))
+            {
+                value.insert(at + 1, " ");
+            }
+            out << field.first << ": " << value << '\n';
+        }
+        out << '\n';
+    }
+}
+
 int PriorityNumber(const std::string& priority)
 {
     const char* names[] = {"essential", "required", "important", "standard", "optional", "extra"};
@@ -489,6 +696,13 @@ void FillPackageInfo(Arena& arena, const Package& package, WELVILIN_PACKAGE_INFO
     info.AttributeValues = arena.Strings(values);
 }
 
+WELVILIN_PACKAGE_INFO* PackageRecord(Arena& arena, const Package& package)
+{
+    WELVILIN_PACKAGE_INFO* info = arena.Keep(WELVILIN_PACKAGE_INFO());
+    FillPackageInfo(arena, package, *info);
+    return info;
+}
+
 // ---------------------------------------------------------------------------------------------
 // Session: the configuration file and what was loaded from it
 
@@ -509,6 +723,23 @@ struct Session
     std::string configPath;
     Fields config;
     std::vector<Feed> feeds;
+    std::vector<Package> installed;
+
+    std::string InstalledPath() const { return configPath + ".installed"; }
+
+    // The packages of the enabled, updated feeds.
+    std::vector<Package> Available() const
+    {
+        std::vector<Package> packages;
+        for (const auto& feed : feeds)
+        {
+            if (feed.enabled && feed.updated)
+            {
+                packages.insert(packages.end(), feed.packages.begin(), feed.packages.end());
+            }
+        }
+        return packages;
+    }
 
     Feed* FindFeed(const std::string& name)
     {
@@ -588,6 +819,23 @@ void SaveConfiguration(const Session& session)
     }
 }
 
+// Installed packages are kept as stanzas, each with a RepositoryName field naming its feed.
+void LoadInstalled(Session& session)
+{
+    std::ifstream in(session.InstalledPath());
+    ParseStanzas(in, session.installed, [](long, const std::string&) { return true; });
+    for (auto& package : session.installed)
+    {
+        package.repository = Get(package.fields, "RepositoryName");
+    }
+}
+
+void SaveInstalled(const Session& session)
+{
+    std::ofstream out(session.InstalledPath(), std::ios::trunc);
+    WriteStanzas(out, session.installed);
+}
+
 // The folder of a feed uri: a plain path or a file:// URI.
 std::string FeedFolder(const std::string& uri)
 {
@@ -610,6 +858,12 @@ struct Results
 {
     Arena arena;
     WELVILIN_EXCEPTION_INFO* errorInfo = nullptr;
+    WELVILIN_SOLVER_PROBLEM_INFO* problems = nullptr;
+    size_t problemCount = 0;
+    std::vector<WELVILIN_PACKAGE_INFO*> recommended;
+    std::vector<WELVILIN_PACKAGE_INFO*> suggested;
+    bool rebootNeeded = false;
+    bool forwardIncompatibility = false;
 };
 
 struct Request
@@ -659,6 +913,18 @@ public:
     {
         auto found = options.find(option);
         return found == options.end() ? std::string() : found->second.text;
+    }
+
+    std::vector<std::string> List(WelviLinRequestOption option) const
+    {
+        auto found = options.find(option);
+        return found == options.end() ? std::vector<std::string>() : found->second.list;
+    }
+
+    uint64_t Number(WelviLinRequestOption option) const
+    {
+        auto found = options.find(option);
+        return found == options.end() ? 0 : found->second.number;
     }
 
     bool Cancelled() const
@@ -995,13 +1261,7 @@ WelviLinResult ListAvailablePackages(Work& work)
     std::vector<Package> packages;
     {
         std::lock_guard<std::mutex> lock(g_mutex);
-        for (const auto& feed : g_session.feeds)
-        {
-            if (feed.enabled && feed.updated)
-            {
-                packages.insert(packages.end(), feed.packages.begin(), feed.packages.end());
-            }
-        }
+        packages = g_session.Available();
     }
     return SendPackages(work, packages);
 }
@@ -1021,6 +1281,598 @@ WelviLinResult ListFields(Work& work)
     std::vector<Package> packages;
     WelviLinResult result = ReadStanzaFile(work, path, in, packages);
     return result != WelviLinResult::Success ? result : SendPackages(work, packages);
+}
+
+// ---------------------------------------------------------------------------------------------
+// Solver: which packages a transaction installs, upgrades, downgrades and removes
+
+// One relation of a Depends entry, "name (op version)", or a requested "name=version".
+struct Relation
+{
+    std::string name;
+    std::string op;
+    std::string version;
+};
+
+Relation ParseRelation(const std::string& text)
+{
+    Relation relation;
+    size_t open = text.find('(');
+    size_t equals = text.find('=');
+    if (open == std::string::npos && equals != std::string::npos)
+    {
+        return {Trim(text.substr(0, equals)), "=", Trim(text.substr(equals + 1))};
+    }
+    relation.name = Trim(text.substr(0, open));
+    if (open != std::string::npos)
+    {
+        std::string inner = Trim(text.substr(open + 1, text.find(')', open) - open - 1));
+        size_t start = inner.find_first_not_of("<>=");
+        relation.op = inner.substr(0, start);
+        relation.version = start == std::string::npos ? std::string() : Trim(inner.substr(start));
+    }
+    return relation;
+}
+
+bool Allows(const Relation& relation, const Package& package)
+{
+    if (package.Name() != relation.name)
+    {
+        return false;
+    }
+    if (relation.op.empty())
+    {
+        return true;
+    }
+    const std::string& op = relation.op;
+    uint32_t compareOperator = op == "<<" ? 1 : op == "<=" || op == "<" ? 2 : op == "=" ? 3 : op == ">=" || op == ">" ? 5 : 6;
+    return Satisfies(CompareVersions(package.Version(), relation.version), compareOperator);
+}
+
+struct Operation
+{
+    WelviLinSolverTransaction type;
+    Package source;
+    Package target;
+};
+
+struct Problem
+{
+    WelviLinResult code;
+    Relation relation;
+    std::vector<Package> dependent;
+    std::string requested;
+    std::vector<Package> requestedPackage;
+};
+
+class Solver
+{
+public:
+    Solver(const std::vector<Package>& available, const std::vector<Package>& installed)
+        : available(available), installed(installed)
+    {
+    }
+
+    std::vector<Operation> operations;
+    std::vector<Problem> problems;
+    std::vector<Package> chosen;
+
+    // Takes the newest available version, then each Depends entry that is not met.
+    void Install(const std::string& spec)
+    {
+        Relation wanted = ParseRelation(spec);
+        const Package* package = Newest(wanted);
+        if (package == nullptr)
+        {
+            problems.push_back({WelviLinResult::SolverProblemJobUnknownPackage, wanted, {}, wanted.name, {}});
+            return;
+        }
+        Choose(*package, *package);
+    }
+
+    // Takes the newest greater version of an installed package.
+    void Upgrade(const std::string& spec)
+    {
+        Relation wanted = ParseRelation(spec);
+        const Package* current = Installed(wanted.name);
+        if (current == nullptr)
+        {
+            problems.push_back({WelviLinResult::SolverProblemJobUnknownPackage, wanted, {}, wanted.name, {}});
+            return;
+        }
+        const Package* newest = Newest(wanted);
+        if (newest != nullptr && CompareVersions(newest->Version(), current->Version()) > 0)
+        {
+            Choose(*newest, *newest);
+        }
+    }
+
+    // Takes the package and every installed package that depends on it; false when not installed.
+    bool Remove(const std::string& name)
+    {
+        const Package* current = Installed(name);
+        if (current == nullptr)
+        {
+            return false;
+        }
+        Package package = *current;
+        removed.push_back(name);
+        for (const auto& other : installed)
+        {
+            bool dependsOnIt = false;
+            for (const auto& alternative : SplitList(Get(other.fields, "Depends"), '|'))
+            {
+                for (const auto& entry : SplitList(alternative))
+                {
+                    dependsOnIt = dependsOnIt || ParseRelation(entry).name == name;
+                }
+            }
+            if (dependsOnIt && Installed(other.Name()) != nullptr)
+            {
+                Remove(other.Name());
+            }
+        }
+        operations.push_back({WelviLinSolverTransaction::Remove, package, package});
+        return true;
+    }
+
+    const Package* Installed(const std::string& name) const
+    {
+        for (const auto& gone : removed)
+        {
+            if (gone == name) return nullptr;
+        }
+        for (const auto& package : installed)
+        {
+            if (package.Name() == name) return &package;
+        }
+        return nullptr;
+    }
+
+    const Package* Newest(const Relation& relation) const
+    {
+        const Package* newest = nullptr;
+        for (const auto& package : available)
+        {
+            if (Allows(relation, package) && (newest == nullptr || CompareVersions(package.Version(), newest->Version()) > 0))
+            {
+                newest = &package;
+            }
+        }
+        return newest;
+    }
+
+private:
+    const std::vector<Package> available;
+    const std::vector<Package> installed;
+    std::vector<std::string> removed;
+
+    bool Met(const Relation& relation) const
+    {
+        const Package* current = Installed(relation.name);
+        if (current != nullptr && Allows(relation, *current))
+        {
+            return true;
+        }
+        for (const auto& package : chosen)
+        {
+            if (Allows(relation, package)) return true;
+        }
+        return false;
+    }
+
+    bool IsChosen(const std::string& name) const
+    {
+        for (const auto& package : chosen)
+        {
+            if (package.Name() == name) return true;
+        }
+        return false;
+    }
+
+    void Choose(const Package& package, const Package& requested)
+    {
+        if (IsChosen(package.Name()))
+        {
+            return;
+        }
+        chosen.push_back(package);
+        const Package* current = Installed(package.Name());
+        if (current != nullptr && current->Version() == package.Version())
+        {
+            return;
+        }
+        for (const auto& entry : SplitList(Get(package.fields, "Depends")))
+        {
+            std::vector<Relation> alternatives;
+            for (const auto& alternative : SplitList(entry, '|'))
+            {
+                alternatives.push_back(ParseRelation(alternative));
+            }
+            bool met = false;
+            for (const auto& relation : alternatives)
+            {
+                met = met || Met(relation);
+            }
+            for (size_t i = 0; i < alternatives.size() && !met; i++)
+            {
+                const Package* candidate = IsChosen(alternatives[i].name) ? nullptr : Newest(alternatives[i]);
+                if (candidate != nullptr)
+                {
+                    Choose(*candidate, requested);
+                    met = true;
+                }
+            }
+            if (!met && !alternatives.empty())
+            {
+                problems.push_back({WelviLinResult::SolverProblemNothingProvidesDependency, alternatives[0], {package}, requested.Name(), {requested}});
+            }
+        }
+        WelviLinSolverTransaction type = current == nullptr ? WelviLinSolverTransaction::Install
+            : CompareVersions(package.Version(), current->Version()) > 0 ? WelviLinSolverTransaction::Upgrade
+            : WelviLinSolverTransaction::Downgrade;
+        operations.push_back({type, current != nullptr ? *current : package, package});
+    }
+};
+
+// Solves the removals, installs and upgrades of a transaction; false when a removed package is
+// not installed, which the caller answers with PackageDoesNotExist.
+bool Solve(Solver& solver, const std::vector<std::string>& installs, const std::vector<std::string>& upgrades,
+           const std::vector<std::string>& removes, std::string& missing)
+{
+    for (const auto& name : removes)
+    {
+        if (!solver.Remove(name))
+        {
+            missing = name;
+            return false;
+        }
+    }
+    for (const auto& spec : installs)
+    {
+        solver.Install(spec);
+    }
+    for (const auto& spec : upgrades)
+    {
+        solver.Upgrade(spec);
+    }
+    return true;
+}
+
+// The completed options of a transaction: recommended and suggested packages, forward
+// incompatibility and, when it can't be solved, its problems.
+void SetCompletedOptions(Work& work, const Solver& solver)
+{
+    Results& results = *work.results;
+    for (const char* field : {"Recommends", "Suggests"})
+    {
+        auto& packages = std::string(field) == "Recommends" ? results.recommended : results.suggested;
+        for (const auto& chosen : solver.chosen)
+        {
+            for (const auto& entry : SplitList(Get(chosen.fields, field)))
+            {
+                for (const auto& alternative : SplitList(entry, '|'))
+                {
+                    Relation relation = ParseRelation(alternative);
+                    const Package* package = solver.Newest(relation);
+                    if (package != nullptr && solver.Installed(relation.name) == nullptr)
+                    {
+                        packages.push_back(PackageRecord(results.arena, *package));
+                    }
+                }
+            }
+        }
+    }
+    for (const auto& chosen : solver.chosen)
+    {
+        results.forwardIncompatibility = results.forwardIncompatibility || std::atoi(Get(chosen.fields, "CompatibilityVersion").c_str()) > 1;
+    }
+    if (solver.problems.empty())
+    {
+        return;
+    }
+    Arena& arena = results.arena;
+    auto* problems = arena.Keep(std::vector<WELVILIN_SOLVER_PROBLEM_INFO>(solver.problems.size()));
+    for (size_t i = 0; i < solver.problems.size(); i++)
+    {
+        const Problem& problem = solver.problems[i];
+        auto optional = [&arena](const std::string& text) { return text.empty() ? nullptr : arena.String(text); };
+        auto* solution = arena.Keep(WELVILIN_SOLVER_SOLUTION_INFO{JobInstall, 0,
+            problem.requestedPackage.empty() ? nullptr : PackageRecord(arena, problem.requestedPackage[0]), nullptr,
+            arena.String(problem.requested), nullptr, nullptr});
+        (*problems)[i] = {problem.code, problem.dependent.empty() ? nullptr : PackageRecord(arena, problem.dependent[0]), nullptr,
+            arena.String(problem.relation.name), optional(problem.relation.version), optional(problem.relation.op), 1, solution};
+    }
+    results.problems = problems->data();
+    results.problemCount = problems->size();
+}
+
+// Fails with UnsolvableTransaction, chaining one error entry per solver problem.
+WelviLinResult Unsolvable(Work& work, const Solver& solver)
+{
+    std::vector<std::string> names;
+    for (const auto& problem : solver.problems)
+    {
+        names.push_back(problem.relation.name);
+    }
+    WelviLinResult result = work.Fail(WelviLinResult::UnsolvableTransaction, names);
+    Arena& arena = work.results->arena;
+    auto* chained = arena.Keep(std::vector<WELVILIN_EXCEPTION_INFO>());
+    for (const auto& problem : solver.problems)
+    {
+        std::vector<std::string> parameters = {problem.relation.name};
+        if (!problem.dependent.empty())
+        {
+            parameters.insert(parameters.begin(), problem.dependent[0].Name());
+        }
+        chained->push_back({static_cast<int32_t>(problem.code), arena.String(__FILE__), __LINE__,
+                            parameters.size(), arena.Strings(parameters), 0, nullptr});
+    }
+    work.results->errorInfo->ChainedExceptionsLength = chained->size();
+    work.results->errorInfo->ChainedExceptions = chained->data();
+    return result;
+}
+
+const char* StepName(WelviLinSolverTransaction type)
+{
+    switch (type)
+    {
+        case WelviLinSolverTransaction::Install: return "install";
+        case WelviLinSolverTransaction::Upgrade: return "upgrade";
+        case WelviLinSolverTransaction::Downgrade: return "downgrade";
+        default: return "remove";
+    }
+}
+
+WelviLinResult Transaction(Work& work, const std::vector<std::string>& installs, const std::vector<std::string>& upgrades,
+                           const std::vector<std::string>& removes)
+{
+    bool simulate = (work.Number(WelviLinRequestOption::Flags) & Simulate) != 0;
+    bool acceptLicenses = (work.Number(WelviLinRequestOption::Flags) & AcceptLicenses) != 0;
+    std::vector<Package> available;
+    std::vector<Package> installed;
+    std::string installedPath;
+    {
+        std::lock_guard<std::mutex> lock(g_mutex);
+        available = g_session.Available();
+        installed = g_session.installed;
+        installedPath = g_session.InstalledPath();
+    }
+    if (!simulate)
+    {
+        std::string names;
+        for (const auto& list : {installs, upgrades, removes})
+        {
+            for (const auto& name : list)
+            {
+                names += (names.empty() ? "" : ", ") + name;
+            }
+        }
+        work.Progress(WelviLinActionType::ResolvingDependencies, 0, names);
+    }
+    Solver solver(available, installed);
+    std::string missing;
+    if (!Solve(solver, installs, upgrades, removes, missing))
+    {
+        return work.Fail(WelviLinResult::PackageDoesNotExist, {missing});
+    }
+    SetCompletedOptions(work, solver);
+    if (!solver.problems.empty())
+    {
+        return Unsolvable(work, solver);
+    }
+    for (const auto& operation : solver.operations)
+    {
+        if (!simulate && !acceptLicenses && operation.type != WelviLinSolverTransaction::Remove && Find(operation.target.fields, "Eula") != nullptr)
+        {
+            return work.Fail(WelviLinResult::EulasNotAccepted, {operation.target.Name()});
+        }
+    }
+    for (const auto& operation : solver.operations)
+    {
+        if (work.Cancelled())
+        {
+            return WelviLinResult::UserCancelledRequest;
+        }
+        std::string name = operation.target.Name();
+        if (simulate)
+        {
+            Arena arena;
+            WELVILIN_SOLVER_OPERATION_INFO info = {operation.type, PackageRecord(arena, operation.source), PackageRecord(arena, operation.target)};
+            WelviLinResult result = work.Data(&info, sizeof(info));
+            if (result != WelviLinResult::Success)
+            {
+                return result;
+            }
+            continue;
+        }
+        work.Progress(WelviLinActionType::SolverTransactionStepBegin, 0, StepName(operation.type), name);
+        if (operation.type == WelviLinSolverTransaction::Remove)
+        {
+            work.Progress(WelviLinActionType::Removing, 0, name);
+        }
+        else
+        {
+            work.Progress(WelviLinActionType::Installing, 0, name, installedPath);
+        }
+        {
+            std::lock_guard<std::mutex> lock(g_mutex);
+            auto& packages = g_session.installed;
+            size_t i = 0;
+            while (i < packages.size() && packages[i].Name() != name) i++;
+            if (operation.type == WelviLinSolverTransaction::Remove && i < packages.size())
+            {
+                packages.erase(packages.begin() + i);
+            }
+            else if (operation.type != WelviLinSolverTransaction::Remove)
+            {
+                if (i == packages.size())
+                {
+                    packages.push_back(Package());
+                }
+                packages[i] = operation.target;
+                Set(packages[i].fields, "RepositoryName", operation.target.repository);
+            }
+            SaveInstalled(g_session);
+        }
+        work.results->rebootNeeded = work.results->rebootNeeded || Lower(Get(operation.source.fields, "RebootNeeded")) == "yes"
+            || Lower(Get(operation.target.fields, "RebootNeeded")) == "yes";
+        work.Progress(WelviLinActionType::SolverTransactionStepEnd, 100, StepName(operation.type), name);
+    }
+    return WelviLinResult::Success;
+}
+
+WelviLinResult ListInstalledPackages(Work& work)
+{
+    std::vector<Package> packages;
+    {
+        std::lock_guard<std::mutex> lock(g_mutex);
+        packages = g_session.installed;
+    }
+    return SendPackages(work, packages);
+}
+
+WelviLinResult ListUpgradable(Work& work)
+{
+    std::vector<Package> available;
+    std::vector<Package> installed;
+    std::vector<std::string> names = work.List(WelviLinRequestOption::RepositoryNamesArray);
+    {
+        std::lock_guard<std::mutex> lock(g_mutex);
+        for (const auto& name : names)
+        {
+            if (g_session.FindFeed(name) == nullptr)
+            {
+                return work.Fail(WelviLinResult::RepositoryDoesNotExist, {name});
+            }
+        }
+        for (const auto& package : g_session.Available())
+        {
+            bool listed = names.empty();
+            for (const auto& name : names)
+            {
+                listed = listed || package.repository == name;
+            }
+            if (listed)
+            {
+                available.push_back(package);
+            }
+        }
+        installed = g_session.installed;
+    }
+    Solver solver(available, installed);
+    for (const auto& current : installed)
+    {
+        if (work.Cancelled())
+        {
+            return WelviLinResult::UserCancelledRequest;
+        }
+        const Package* newest = solver.Newest({current.Name(), ">>", current.Version()});
+        if (newest != nullptr)
+        {
+            Arena arena;
+            WELVILIN_SOLVER_OPERATION_INFO info = {WelviLinSolverTransaction::Upgrade, PackageRecord(arena, current), PackageRecord(arena, *newest)};
+            WelviLinResult result = work.Data(&info, sizeof(info));
+            if (result != WelviLinResult::Success)
+            {
+                return result;
+            }
+        }
+    }
+    return WelviLinResult::Success;
+}
+
+// For each EULA package that the packages to install name, its file and the packages naming it.
+WelviLinResult ListEulas(Work& work)
+{
+    std::vector<Package> available;
+    std::vector<Package> installed;
+    std::vector<Feed> feeds;
+    {
+        std::lock_guard<std::mutex> lock(g_mutex);
+        available = g_session.Available();
+        installed = g_session.installed;
+        feeds = g_session.feeds;
+    }
+    Solver solver(available, installed);
+    std::string missing;
+    if (!Solve(solver, work.List(WelviLinRequestOption::ComplexInstallPackageNamesArray), work.List(WelviLinRequestOption::ComplexUpgradePackageNamesArray),
+               work.List(WelviLinRequestOption::ComplexRemovePackageNamesArray), missing))
+    {
+        return work.Fail(WelviLinResult::PackageDoesNotExist, {missing});
+    }
+    if (!solver.problems.empty())
+    {
+        SetCompletedOptions(work, solver);
+        return Unsolvable(work, solver);
+    }
+    std::vector<std::pair<std::string, std::vector<Package>>> eulas;
+    for (const auto& operation : solver.operations)
+    {
+        for (const auto& eula : SplitList(Get(operation.target.fields, "Eula")))
+        {
+            size_t i = 0;
+            while (i < eulas.size() && eulas[i].first != eula) i++;
+            if (i == eulas.size())
+            {
+                eulas.push_back({eula, {}});
+            }
+            eulas[i].second.push_back(operation.target);
+        }
+    }
+    for (const auto& eula : eulas)
+    {
+        if (work.Cancelled())
+        {
+            return WelviLinResult::UserCancelledRequest;
+        }
+        work.Progress(WelviLinActionType::GettingEulaDisplayInfo, 0, eula.first);
+        const Package* package = solver.Newest({eula.first, "", ""});
+        if (package == nullptr)
+        {
+            return work.Fail(WelviLinResult::EulaDisplayPackagesNotFound, {eula.first});
+        }
+        std::string folder;
+        for (const auto& feed : feeds)
+        {
+            if (feed.name == package->repository) folder = FeedFolder(feed.uri);
+        }
+        std::string path = folder + "/" + Get(package->fields, "Filename");
+        size_t dot = path.rfind('.');
+        std::string contentType = dot == std::string::npos || path.find('/', dot) != std::string::npos ? std::string() : path.substr(dot + 1);
+        Arena arena;
+        auto* packages = arena.Keep(std::vector<WELVILIN_PACKAGE_INFO>(eula.second.size()));
+        for (size_t i = 0; i < eula.second.size(); i++)
+        {
+            FillPackageInfo(arena, eula.second[i], (*packages)[i]);
+        }
+        WELVILIN_EULA_INFO info = {PackageRecord(arena, *package), arena.String(path), contentType.c_str(), packages->size(), packages->data()};
+        WelviLinResult result = work.Data(&info, sizeof(info));
+        if (result != WelviLinResult::Success)
+        {
+            return result;
+        }
+    }
+    return WelviLinResult::Success;
+}
+
+WelviLinResult InvokeAction(Work& work)
+{
+    std::string name = work.Text(WelviLinRequestOption::PackageName);
+    if (work.Number(WelviLinRequestOption::PackageAction) != LaunchExecutable)
+    {
+        return work.Fail(WelviLinResult::InternalBadArgument, {name});
+    }
+    {
+        std::lock_guard<std::mutex> lock(g_mutex);
+        Solver solver({}, g_session.installed);
+        if (solver.Installed(name) == nullptr)
+        {
+            return work.Fail(WelviLinResult::PackageDoesNotExist, {name});
+        }
+    }
+    work.Progress(WelviLinActionType::Activating, 0, name);
+    return WelviLinResult::Success;
 }
 
 WelviLinResult Dispatch(Work& work)
@@ -1045,6 +1897,24 @@ WelviLinResult Dispatch(Work& work)
             return ListAvailablePackages(work);
         case WelviLinRequestType::PackageListFields:
             return ListFields(work);
+        case WelviLinRequestType::PoolListInstalledPackages:
+            return ListInstalledPackages(work);
+        case WelviLinRequestType::PoolListUpgradable:
+            return ListUpgradable(work);
+        case WelviLinRequestType::PackageInstall:
+            return Transaction(work, work.List(WelviLinRequestOption::PackageNamesArray), {}, {});
+        case WelviLinRequestType::PackageUpgrade:
+            return Transaction(work, {}, work.List(WelviLinRequestOption::PackageNamesArray), {});
+        case WelviLinRequestType::PackageRemove:
+            return Transaction(work, {}, {}, work.List(WelviLinRequestOption::PackageNamesArray));
+        case WelviLinRequestType::ComplexSolverTransaction:
+            return Transaction(work, work.List(WelviLinRequestOption::ComplexInstallPackageNamesArray),
+                               work.List(WelviLinRequestOption::ComplexUpgradePackageNamesArray),
+                               work.List(WelviLinRequestOption::ComplexRemovePackageNamesArray));
+        case WelviLinRequestType::ListDisplayableEulas:
+            return ListEulas(work);
+        case WelviLinRequestType::PackageInvokeAction:
+            return InvokeAction(work);
         default:
             return work.Fail(WelviLinResult::InternalNotImplemented, {});
     }
@@ -1132,98 +2002,6 @@ Option Pointer(void* pointer)
 }
 
 // ---------------------------------------------------------------------------------------------
-// Versions: Debian ordering
-
-int CharacterOrder(char c)
-{
-    if (c >= 'A' && c <= 'Z') return c;
-    if (c >= 'a' && c <= 'z') return c;
-    if (c == '~') return -1;
-    if (c == 0) return 0;
-    return static_cast<unsigned char>(c) + 256;
-}
-
-bool IsDigit(char c)
-{
-    return c >= '0' && c <= '9';
-}
-
-// Compares alternating runs of non-digits (by CharacterOrder) and digits (by value).
-int ComparePart(const std::string& left, const std::string& right)
-{
-    size_t i = 0;
-    size_t j = 0;
-    while (i < left.size() || j < right.size())
-    {
-        while ((i < left.size() && !IsDigit(left[i])) || (j < right.size() && !IsDigit(right[j])))
-        {
-            int a = CharacterOrder(i < left.size() ? left[i] : 0);
-            int b = CharacterOrder(j < right.size() ? right[j] : 0);
-            if (a != b)
-            {
-                return a < b ? -1 : 1;
-            }
-            i++;
-            j++;
-        }
-        while (i < left.size() && left[i] == '0') i++;
-        while (j < right.size() && right[j] == '0') j++;
-        int firstDifference = 0;
-        while (i < left.size() && IsDigit(left[i]) && j < right.size() && IsDigit(right[j]))
-        {
-            if (firstDifference == 0)
-            {
-                firstDifference = left[i] - right[j];
-            }
-            i++;
-            j++;
-        }
-        if (i < left.size() && IsDigit(left[i])) return 1;
-        if (j < right.size() && IsDigit(right[j])) return -1;
-        if (firstDifference != 0) return firstDifference < 0 ? -1 : 1;
-    }
-    return 0;
-}
-
-// Splits [epoch:]upstream[-revision] and compares the three parts in turn.
-int CompareVersions(const std::string& left, const std::string& right)
-{
-    auto split = [](const std::string& version, long& epoch, std::string& upstream, std::string& revision)
-    {
-        size_t colon = version.find(':');
-        epoch = colon == std::string::npos ? 0 : std::atol(version.substr(0, colon).c_str());
-        upstream = colon == std::string::npos ? version : version.substr(colon + 1);
-        size_t dash = upstream.rfind('-');
-        revision = dash == std::string::npos ? std::string() : upstream.substr(dash + 1);
-        upstream = upstream.substr(0, dash);
-    };
-    long leftEpoch, rightEpoch;
-    std::string leftUpstream, rightUpstream, leftRevision, rightRevision;
-    split(left, leftEpoch, leftUpstream, leftRevision);
-    split(right, rightEpoch, rightUpstream, rightRevision);
-    if (leftEpoch != rightEpoch)
-    {
-        return leftEpoch < rightEpoch ? -1 : 1;
-    }
-    int upstream = ComparePart(leftUpstream, rightUpstream);
-    return upstream != 0 ? upstream : ComparePart(leftRevision, rightRevision);
-}
-
-// Operators as WelviLinCompareOperatorType: 1 <, 2 <=, 3 =, 4 !=, 5 >=, 6 >.
-bool Satisfies(int comparison, uint32_t compareOperator)
-{
-    switch (compareOperator)
-    {
-        case 1: return comparison < 0;
-        case 2: return comparison <= 0;
-        case 3: return comparison == 0;
-        case 4: return comparison != 0;
-        case 5: return comparison >= 0;
-        default: return comparison > 0;
-    }
-}
-
-// ---------------------------------------------------------------------------------------------
 // Error descriptions
 
 const char* Description(WelviLinResult result)
@@ -1237,6 +2015,7 @@ const char* Description(WelviLinResult result)
         case WelviLinResult::UnknownErrorOccuredInCallback: return "An unknown error occurred in a callback.";
         case WelviLinResult::InvalidVersionString: return "The version string is not valid.";
         case WelviLinResult::FailedToOpenFile: return "The file could not be opened.";
+        case WelviLinResult::PackageDoesNotExist: return "The package is not installed.";
         case WelviLinResult::InvalidPath: return "The path does not exist.";
         case WelviLinResult::UserCancelledRequest: return "The request was cancelled.";
         case WelviLinResult::CouldNotDownloadRepository: return "The feed could not be downloaded.";
@@ -1246,15 +2025,20 @@ const char* Description(WelviLinResult result)
         case WelviLinResult::CannotLoadRepository: return "The feed's package list could not be loaded.";
         case WelviLinResult::CompareVersionsInvalidOperator: return "The version compare operator is not valid.";
         case WelviLinResult::PackagePathCannotBeEmpty: return "The package path cannot be empty.";
+        case WelviLinResult::UnsolvableTransaction: return "The transaction cannot be solved.";
+        case WelviLinResult::EulasNotAccepted: return "The license agreements have not been accepted.";
         case WelviLinResult::SettingNotConfigurable: return "The setting is not configurable.";
         case WelviLinResult::EmptyRepositoryName: return "The feed name is empty.";
         case WelviLinResult::EmptyRepositoryUri: return "The feed URI is empty.";
         case WelviLinResult::RepositoryDoesNotExist: return "The feed does not exist.";
+        case WelviLinResult::EulaDisplayPackagesNotFound: return "A license agreement package was not found in any feed.";
         case WelviLinResult::ProxyAuthenticationRequired: return "The proxy server requires authentication.";
         case WelviLinResult::InternalBadArgument: return "An argument is not valid.";
         case WelviLinResult::InternalNotImplemented: return "The operation is not implemented.";
         case WelviLinResult::InternalUndefinedError: return "An undefined error occurred.";
         case WelviLinResult::InternalInvalidObjectState: return "The object is not in a valid state for this operation.";
+        case WelviLinResult::SolverProblemJobUnknownPackage: return "The requested package is not known.";
+        case WelviLinResult::SolverProblemNothingProvidesDependency: return "No package provides a dependency.";
         default: return nullptr;
     }
 }
@@ -1290,6 +2074,7 @@ WelviLinResult welvilin_InitializeW(const char16_t* userConfigurationFilePath)
         g_session = Session();
         return WelviLinResult::FailedToOpenFile;
     }
+    LoadInstalled(g_session);
     g_session.initialized = true;
     return WelviLinResult::Success;
 }
@@ -1447,7 +2232,7 @@ WelviLinResult welvilin_CancelRequest(uint32_t requestHandle)
     return WelviLinResult::Success;
 }
 
-WelviLinResult welvilin_GetRequestCompletedOption_bool(uint32_t requestHandle, uint32_t requestCompletedOption, intptr_t* value)
+WelviLinResult welvilin_GetRequestCompletedOption_bool(uint32_t requestHandle, WelviLinRequestCompletedOption requestCompletedOption, intptr_t* value)
 {
     std::lock_guard<std::mutex> lock(g_mutex);
     std::shared_ptr<Request> request = FindRequest(requestHandle);
@@ -1455,20 +2240,54 @@ WelviLinResult welvilin_GetRequestCompletedOption_bool(uint32_t requestHandle, u
     {
         return WelviLinResult::InvalidRequestHandle;
     }
-    return request->resultsReady ? WelviLinResult::InternalBadArgument : WelviLinResult::InternalInvalidObjectState;
+    if (!request->resultsReady)
+    {
+        return WelviLinResult::InternalInvalidObjectState;
+    }
+    Results& results = *request->results;
+    switch (requestCompletedOption)
+    {
+        case WelviLinRequestCompletedOption::SolverProblemsArraySize:
+            *value = results.problemCount;
+            break;
+        case WelviLinRequestCompletedOption::SolverProblemsArray:
+            *value = reinterpret_cast<intptr_t>(&results.problems);
+            break;
+        case WelviLinRequestCompletedOption::RecommendedPackagesArraySize:
+            *value = results.recommended.size();
+            break;
+        case WelviLinRequestCompletedOption::RecommendedPackagesArray:
+            *value = reinterpret_cast<intptr_t>(results.recommended.data());
+            break;
+        case WelviLinRequestCompletedOption::SuggestedPackagesArraySize:
+            *value = results.suggested.size();
+            break;
+        case WelviLinRequestCompletedOption::SuggestedPackagesArray:
+            *value = reinterpret_cast<intptr_t>(results.suggested.data());
+            break;
+        case WelviLinRequestCompletedOption::RebootNeeded:
+            *value = results.rebootNeeded ? 1 : 0;
+            break;
+        case WelviLinRequestCompletedOption::ForwardIncompatibility:
+            *value = results.forwardIncompatibility ? 1 : 0;
+            break;
+        default:
+            return WelviLinResult::InternalBadArgument;
+    }
+    return WelviLinResult::Success;
 }
 
-WelviLinResult welvilin_GetRequestCompletedOption_sizet(uint32_t requestHandle, uint32_t requestCompletedOption, intptr_t* value)
+WelviLinResult welvilin_GetRequestCompletedOption_sizet(uint32_t requestHandle, WelviLinRequestCompletedOption requestCompletedOption, intptr_t* value)
 {
     return welvilin_GetRequestCompletedOption_bool(requestHandle, requestCompletedOption, value);
 }
 
-WelviLinResult welvilin_GetRequestCompletedOption_obj(uint32_t requestHandle, uint32_t requestCompletedOption, intptr_t* value)
+WelviLinResult welvilin_GetRequestCompletedOption_obj(uint32_t requestHandle, WelviLinRequestCompletedOption requestCompletedOption, intptr_t* value)
 {
     return welvilin_GetRequestCompletedOption_bool(requestHandle, requestCompletedOption, value);
 }
 
-WelviLinResult welvilin_GetRequestCompletedOption_wstr(uint32_t requestHandle, uint32_t requestCompletedOption, intptr_t* value)
+WelviLinResult welvilin_GetRequestCompletedOption_wstr(uint32_t requestHandle, WelviLinRequestCompletedOption, intptr_t*)
 {
     std::lock_guard<std::mutex> lock(g_mutex);
     return FindRequest(requestHandle) == nullptr ? WelviLinResult::InvalidRequestHandle : WelviLinResult::InternalBadArgument;
