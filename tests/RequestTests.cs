@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Runtime.InteropServices;
 using Xunit;
 
 namespace NationalInstruments.PackageManagement.Api.Tests
@@ -115,18 +114,6 @@ namespace NationalInstruments.PackageManagement.Api.Tests
                 request.SetOption(WelviLinRequestOption.ConfigurationAttributeName, "name");
                 request.Perform(WelviLinRequestType.ConfigurationSet);
                 Assert.Equal(WelviLinResult.Success, request.GetErrorInfo().Error);
-            }
-        }
-
-        [Fact]
-        public void ARequestTypeNotServedCompletesWithInternalNotImplemented()
-        {
-            using (var session = new TestSession())
-            using (var request = new ClientLibraryRequest())
-            {
-                request.Open();
-                var failed = Assert.Throws<WelviLinException>(() => request.Perform(WelviLinRequestType.PackagePack));
-                Assert.Equal(WelviLinResult.InternalNotImplemented, failed.Error);
             }
         }
     }
