@@ -1544,12 +1544,13 @@ bool Solve(Solver& solver, const std::vector<std::string>& installs, const std::
 void SetCompletedOptions(Work& work, const Solver& solver)
 {
     Results& results = *work.results;
-    for (const char* field : {"Recommends", "Suggests"})
+    const std::pair<const char*, std::vector<WELVILIN_PACKAGE_INFO*>*> lists[] = {
+        {"Recommends", &results.recommended}, {"Suggests", &results.suggested}};
+    for (const auto& list : lists)
     {
-        auto& packages = std::string(field) == "Recommends" ? results.recommended : results.suggested;
         for (const auto& chosen : solver.chosen)
         {
-            for (const auto& entry : SplitList(Get(chosen.fields, field)))
+            for (const auto& entry : SplitList(Get(chosen.fields, list.first)))
             {
                 for (const auto& alternative : SplitList(entry, '|'))
                 {
@@ -1557,7 +1558,7 @@ void SetCompletedOptions(Work& work, const Solver& solver)
                     const Package* package = solver.Newest(relation);
                     if (package != nullptr && solver.Installed(relation.name) == nullptr)
                     {
-                        packages.push_back(PackageRecord(results.arena, *package));
+                        list.second->push_back(PackageRecord(results.arena, *package));
                     }
                 }
             }
@@ -1863,13 +1864,17 @@ WelviLinResult InvokeAction(Work& work)
     {
         return work.Fail(WelviLinResult::InternalBadArgument, {name});
     }
+    bool installed = false;
     {
         std::lock_guard<std::mutex> lock(g_mutex);
-        Solver solver({}, g_session.installed);
-        if (solver.Installed(name) == nullptr)
+        for (const auto& package : g_session.installed)
         {
-            return work.Fail(WelviLinResult::PackageDoesNotExist, {name});
+            installed = installed || package.Name() == name;
         }
+    }
+    if (!installed)
+    {
+        return work.Fail(WelviLinResult::PackageDoesNotExist, {name});
     }
     work.Progress(WelviLinActionType::Activating, 0, name);
     return WelviLinResult::Success;
@@ -1999,6 +2004,52 @@ Option Pointer(void* pointer)
     Option option;
     option.pointer = pointer;
     return option;
+}
+
+// Answers a completed option as a pointer-sized value, whichever getter asks for it.
+WelviLinResult GetCompletedOption(uint32_t requestHandle, WelviLinRequestCompletedOption requestCompletedOption, intptr_t* value)
+{
+    std::lock_guard<std::mutex> lock(g_mutex);
+    std::shared_ptr<Request> request = FindRequest(requestHandle);
+    if (request == nullptr)
+    {
+        return WelviLinResult::InvalidRequestHandle;
+    }
+    if (!request->resultsReady)
+    {
+        return WelviLinResult::InternalInvalidObjectState;
+    }
+    Results& results = *request->results;
+    switch (requestCompletedOption)
+    {
+        case WelviLinRequestCompletedOption::SolverProblemsArraySize:
+            *value = results.problemCount;
+            break;
+        case WelviLinRequestCompletedOption::SolverProblemsArray:
+            *value = reinterpret_cast<intptr_t>(&results.problems);
+            break;
+        case WelviLinRequestCompletedOption::RecommendedPackagesArraySize:
+            *value = results.recommended.size();
+            break;
+        case WelviLinRequestCompletedOption::RecommendedPackagesArray:
+            *value = reinterpret_cast<intptr_t>(results.recommended.data());
+            break;
+        case WelviLinRequestCompletedOption::SuggestedPackagesArraySize:
+            *value = results.suggested.size();
+            break;
+        case WelviLinRequestCompletedOption::SuggestedPackagesArray:
+            *value = reinterpret_cast<intptr_t>(results.suggested.data());
+            break;
+        case WelviLinRequestCompletedOption::RebootNeeded:
+            *value = results.rebootNeeded ? 1 : 0;
+            break;
+        case WelviLinRequestCompletedOption::ForwardIncompatibility:
+            *value = results.forwardIncompatibility ? 1 : 0;
+            break;
+        default:
+            return WelviLinResult::InternalBadArgument;
+    }
+    return WelviLinResult::Success;
 }
 
 // ---------------------------------------------------------------------------------------------
@@ -2234,57 +2285,17 @@ WelviLinResult welvilin_CancelRequest(uint32_t requestHandle)
 
 WelviLinResult welvilin_GetRequestCompletedOption_bool(uint32_t requestHandle, WelviLinRequestCompletedOption requestCompletedOption, intptr_t* value)
 {
-    std::lock_guard<std::mutex> lock(g_mutex);
-    std::shared_ptr<Request> request = FindRequest(requestHandle);
-    if (request == nullptr)
-    {
-        return WelviLinResult::InvalidRequestHandle;
-    }
-    if (!request->resultsReady)
-    {
-        return WelviLinResult::InternalInvalidObjectState;
-    }
-    Results& results = *request->results;
-    switch (requestCompletedOption)
-    {
-        case WelviLinRequestCompletedOption::SolverProblemsArraySize:
-            *value = results.problemCount;
-            break;
-        case WelviLinRequestCompletedOption::SolverProblemsArray:
-            *value = reinterpret_cast<intptr_t>(&results.problems);
-            break;
-        case WelviLinRequestCompletedOption::RecommendedPackagesArraySize:
-            *value = results.recommended.size();
-            break;
-        case WelviLinRequestCompletedOption::RecommendedPackagesArray:
-            *value = reinterpret_cast<intptr_t>(results.recommended.data());
-            break;
-        case WelviLinRequestCompletedOption::SuggestedPackagesArraySize:
-            *value = results.suggested.size();
-            break;
-        case WelviLinRequestCompletedOption::SuggestedPackagesArray:
-            *value = reinterpret_cast<intptr_t>(results.suggested.data());
-            break;
-        case WelviLinRequestCompletedOption::RebootNeeded:
-            *value = results.rebootNeeded ? 1 : 0;
-            break;
-        case WelviLinRequestCompletedOption::ForwardIncompatibility:
-            *value = results.forwardIncompatibility ? 1 : 0;
-            break;
-        default:
-            return WelviLinResult::InternalBadArgument;
-    }
-    return WelviLinResult::Success;
+    return GetCompletedOption(requestHandle, requestCompletedOption, value);
 }
 
 WelviLinResult welvilin_GetRequestCompletedOption_sizet(uint32_t requestHandle, WelviLinRequestCompletedOption requestCompletedOption, intptr_t* value)
 {
-    return welvilin_GetRequestCompletedOption_bool(requestHandle, requestCompletedOption, value);
+    return GetCompletedOption(requestHandle, requestCompletedOption, value);
 }
 
 WelviLinResult welvilin_GetRequestCompletedOption_obj(uint32_t requestHandle, WelviLinRequestCompletedOption requestCompletedOption, intptr_t* value)
 {
-    return welvilin_GetRequestCompletedOption_bool(requestHandle, requestCompletedOption, value);
+    return GetCompletedOption(requestHandle, requestCompletedOption, value);
 }
 
 WelviLinResult welvilin_GetRequestCompletedOption_wstr(uint32_t requestHandle, WelviLinRequestCompletedOption, intptr_t*)
