@@ -202,6 +202,23 @@ namespace NationalInstruments.PackageManagement.Api
             }
         }
 
+        /// <summary>
+        /// Free the GC handle and the native string of a string option.
+        /// </summary>
+        /// <param name="strHandle">GC handle of the native string</param>
+        /// <param name="strIntPtr">Pointer of the native string</param>
+        private void FreeString(ref GCHandle strHandle, ref IntPtr strIntPtr)
+        {
+            if (strHandle.IsAllocated)
+            {
+                strHandle.Free();
+            }
+
+            // FreeHGlobal on zero does nothing; zeroing the field keeps Dispose from freeing it again.
+            Marshal.FreeHGlobal(strIntPtr);
+            strIntPtr = IntPtr.Zero;
+        }
+
         #endregion Private Fields and Methods
 
         #region Public Properties
@@ -545,63 +562,74 @@ namespace NationalInstruments.PackageManagement.Api
             // Handles for our in params
             WelviLinResult result = WelviLinResult.Success;
             // Each string option keeps its UTF-16 copy in a field so the memory outlives this call
-            // and is freed in Dispose. Options not listed fall through with result still Success,
-            // so they are silently ignored.
+            // and is freed when the option is set again or in Dispose. Options not listed fall
+            // through with result still Success, so they are silently ignored.
             switch (requestOption)
             {
                 case WelviLinRequestOption.SourceDirectory:
                     // StringToHGlobalUni of a null string returns IntPtr.Zero, so the native side
                     // receives a null pointer for a null value.
+                    this.FreeString(ref this.sourceDirectoryHandle, ref this.sourceDirectoryIntPtr);
                     this.sourceDirectoryIntPtr = Marshal.StringToHGlobalUni(value);
                     this.sourceDirectoryHandle = GCHandle.Alloc(this.sourceDirectoryIntPtr, GCHandleType.Pinned);
                     result = NativeMethods.welvilin_SetRequestOption_wstr(this.Handle, requestOption, this.sourceDirectoryIntPtr);
                     break;
                 case WelviLinRequestOption.DestinationDirectory:
+                    this.FreeString(ref this.destinationDirectoryHandle, ref this.destinationDirectoryIntPtr);
                     this.destinationDirectoryIntPtr = Marshal.StringToHGlobalUni(value);
                     this.destinationDirectoryHandle = GCHandle.Alloc(this.destinationDirectoryIntPtr, GCHandleType.Pinned);
                     result = NativeMethods.welvilin_SetRequestOption_wstr(this.Handle, requestOption, this.destinationDirectoryIntPtr);
                     break;
                 case WelviLinRequestOption.FileListPath:
+                    this.FreeString(ref this.fileListPathHandle, ref this.fileListPathIntPtr);
                     this.fileListPathIntPtr = Marshal.StringToHGlobalUni(value);
                     this.fileListPathHandle = GCHandle.Alloc(this.fileListPathIntPtr, GCHandleType.Pinned);
                     result = NativeMethods.welvilin_SetRequestOption_wstr(this.Handle, requestOption, this.fileListPathIntPtr);
                     break;
                 case WelviLinRequestOption.PackageName:
+                    this.FreeString(ref this.packageNameHandle, ref this.packageNameIntPtr);
                     this.packageNameIntPtr = Marshal.StringToHGlobalUni(value);
                     this.packageNameHandle = GCHandle.Alloc(this.packageNameIntPtr, GCHandleType.Pinned);
                     result = NativeMethods.welvilin_SetRequestOption_wstr(this.Handle, requestOption, this.packageNameIntPtr);
                     break;
                 case WelviLinRequestOption.PackagePath:
+                    this.FreeString(ref this.packagePathHandle, ref this.packagePathIntPtr);
                     this.packagePathIntPtr = Marshal.StringToHGlobalUni(value);
                     this.packagePathHandle = GCHandle.Alloc(this.packagePathIntPtr, GCHandleType.Pinned);
                     result = NativeMethods.welvilin_SetRequestOption_wstr(this.Handle, requestOption, this.packagePathIntPtr);
                     break;
                 case WelviLinRequestOption.RepositoryUri:
+                    this.FreeString(ref this.repositoryUriHandle, ref this.repositoryUriIntPtr);
                     this.repositoryUriIntPtr = Marshal.StringToHGlobalUni(value);
                     this.repositoryUriHandle = GCHandle.Alloc(this.repositoryUriIntPtr, GCHandleType.Pinned);
                     result = NativeMethods.welvilin_SetRequestOption_wstr(this.Handle, requestOption, this.repositoryUriIntPtr);
                     break;
                 case WelviLinRequestOption.RepositoryName:
+                    this.FreeString(ref this.repositoryNameHandle, ref this.repositoryNameIntPtr);
                     this.repositoryNameIntPtr = Marshal.StringToHGlobalUni(value);
                     this.repositoryNameHandle = GCHandle.Alloc(this.repositoryNameIntPtr, GCHandleType.Pinned);
                     result = NativeMethods.welvilin_SetRequestOption_wstr(this.Handle, requestOption, this.repositoryNameIntPtr);
                     break;
                 case WelviLinRequestOption.RepositoryDirectory:
+                    this.FreeString(ref this.repositoryDirectoryHandle, ref this.repositoryDirectoryIntPtr);
                     this.repositoryDirectoryIntPtr = Marshal.StringToHGlobalUni(value);
                     this.repositoryDirectoryHandle = GCHandle.Alloc(this.repositoryDirectoryIntPtr, GCHandleType.Pinned);
                     result = NativeMethods.welvilin_SetRequestOption_wstr(this.Handle, requestOption, this.repositoryDirectoryIntPtr);
                     break;
                 case WelviLinRequestOption.PackagesDirectory:
+                    this.FreeString(ref this.packagesDirectoryHandle, ref this.packagesDirectoryIntPtr);
                     this.packagesDirectoryIntPtr = Marshal.StringToHGlobalUni(value);
                     this.packagesDirectoryHandle = GCHandle.Alloc(this.packagesDirectoryIntPtr, GCHandleType.Pinned);
                     result = NativeMethods.welvilin_SetRequestOption_wstr(this.Handle, requestOption, this.packagesDirectoryIntPtr);
                     break;
                 case WelviLinRequestOption.ConfigurationAttributeName:
+                    this.FreeString(ref this.configurationAttributeNameHandle, ref this.configurationAttributeNameIntPtr);
                     this.configurationAttributeNameIntPtr = Marshal.StringToHGlobalUni(value);
                     this.configurationAttributeNameHandle = GCHandle.Alloc(this.configurationAttributeNameIntPtr, GCHandleType.Pinned);
                     result = NativeMethods.welvilin_SetRequestOption_wstr(this.Handle, requestOption, this.configurationAttributeNameIntPtr);
                     break;
                 case WelviLinRequestOption.ConfigurationAttributeValue:
+                    this.FreeString(ref this.configurationAttributeValueHandle, ref this.configurationAttributeValueIntPtr);
                     this.configurationAttributeValueIntPtr = Marshal.StringToHGlobalUni(value);
                     this.configurationAttributeValueHandle = GCHandle.Alloc(this.configurationAttributeValueIntPtr, GCHandleType.Pinned);
                     result = NativeMethods.welvilin_SetRequestOption_wstr(this.Handle, requestOption, this.configurationAttributeValueIntPtr);
@@ -687,8 +715,13 @@ namespace NationalInstruments.PackageManagement.Api
             if (requestOption == WelviLinRequestOption.UserData)
             {
                 // A normal, unpinned handle keeps the object alive while native code holds only
-                // the handle's IntPtr; it is released only in Dispose. Options other than UserData
-                // are ignored and report success.
+                // the handle's IntPtr; it is released when the option is set again or in Dispose.
+                // Options other than UserData are ignored and report success.
+                if (this.userDataHandle.IsAllocated)
+                {
+                    this.userDataHandle.Free();
+                }
+
                 this.userDataHandle = GCHandle.Alloc(obj);
                 // The value passed is the GCHandle converted to IntPtr, not the object's address,
                 // so any callback that receives it must turn it back with GCHandle.FromIntPtr.

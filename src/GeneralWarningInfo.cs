@@ -88,8 +88,11 @@ namespace NationalInstruments.PackageManagement.Api
 
             var ptrParams = new IntPtr[paramsLength];
             // Copies only the pointer values; each string is then read from native memory one by
-            // one below.
-            Marshal.Copy(wrngInfo.parameters, ptrParams, 0, paramsLength);
+            // one below. A warning without parameters may carry a null list, which is not read.
+            if (paramsLength > 0)
+            {
+                Marshal.Copy(wrngInfo.parameters, ptrParams, 0, paramsLength);
+            }
 
             for (int i = 0; i < ptrParams.Length; i++)
             {

@@ -9,6 +9,7 @@ namespace NationalInstruments.PackageManagement.Api
         #region Private Variables
 
         private static volatile PackageManager _packageManagementInstance;
+        private static readonly object _instanceSyncObject = new object();
         /// <summary>
         /// The four callback delegates are kept in fields for the whole life of the instance
         /// because native code holds only raw function pointers to them. If a delegate were created
@@ -119,14 +120,18 @@ namespace NationalInstruments.PackageManagement.Api
         {
             get
             {
-                // Created on first access. The constructor is private, so this getter is the only
-                // way to obtain an instance.
-                if (_packageManagementInstance == null)
+                // Created on first access, under a lock so that threads arriving together share one
+                // instance. The constructor is private, so this getter is the only way to obtain an
+                // instance.
+                lock (_instanceSyncObject)
                 {
-                    _packageManagementInstance = new PackageManager();
-                }
+                    if (_packageManagementInstance == null)
+                    {
+                        _packageManagementInstance = new PackageManager();
+                    }
 
-                return _packageManagementInstance;
+                    return _packageManagementInstance;
+                }
             }
         }
 
@@ -887,6 +892,7 @@ namespace NationalInstruments.PackageManagement.Api
                         requestType = WelviLinRequestType.PackageRemove;
                         break;
                     default:
+                        request.Close();
                         request = null;
                         return WelviLinResult.InternalBadArgument;
                 }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Runtime.InteropServices;
 using Xunit;
 
 namespace NationalInstruments.PackageManagement.Api.Tests
@@ -222,6 +223,30 @@ namespace NationalInstruments.PackageManagement.Api.Tests
                 PackageMetadata alpha = Assert.Single(session.AvailablePackages());
                 Assert.Equal("1.0", alpha.Version);
                 GC.KeepAlive(onWarning);
+            }
+        }
+
+        [Fact]
+        public void AWarningWithNoParametersAndANullListHasNoParams()
+        {
+            IntPtr fileName = Marshal.StringToHGlobalUni("Packages");
+            IntPtr warning = Marshal.AllocHGlobal(40);
+            try
+            {
+                Marshal.WriteInt32(warning, 0, (int)WelviLinResult.MissingAttributeColonSeparator);
+                Marshal.WriteIntPtr(warning, 8, fileName);
+                Marshal.WriteInt64(warning, 16, 3L);
+                Marshal.WriteIntPtr(warning, 24, IntPtr.Zero);
+                Marshal.WriteIntPtr(warning, 32, IntPtr.Zero);
+
+                GeneralWarningInfo info = Assert.Single(GeneralWarningInfo.MarshalList(warning, (UIntPtr)1));
+                Assert.Equal(("Packages", 3L), (info.FileName, info.LineNumber));
+                Assert.Empty(info.Params);
+            }
+            finally
+            {
+                Marshal.FreeHGlobal(warning);
+                Marshal.FreeHGlobal(fileName);
             }
         }
 
