@@ -256,11 +256,11 @@ namespace NationalInstruments.PackageManagement.Api
         {
             get
             {
-                // Bit test on the value last passed for the Flags option; for example Flags 129
-                // (128 + 1) gives 129 & 128 = 128, which is nonzero, so true, while Flags 127
-                // gives 0 and so false. Flags is only updated through the uint SetOption overload,
-                // so flags set any other way are not seen here.
-                return (this.Flags & 128u) != 0;
+                // Bit test of the Simulate flag (128) on the value last passed for the Flags option;
+                // for example Flags 129 (128 + 1) gives 129 & 128 = 128, which is nonzero, so true,
+                // while Flags 127 gives 0 and so false. Flags is only updated through the uint
+                // SetOption overload, so flags set any other way are not seen here.
+                return (this.Flags & (uint)WelviLinTransactionFlag.Simulate) != 0;
             }
         }
 

@@ -838,10 +838,10 @@ namespace NationalInstruments.PackageManagement.Api
         /// </returns>
         public WelviLinResult SimulateTransactionInPackages(WelviLinSolverTransaction solverTransaction, string[] packageNames, uint flags, object context, out ClientLibraryRequest request)
         {
-            // Identical to ExecuteTransactionInPackages except that bit 128 is forced on in the
-            // flags, whatever the caller passed. For example, flags 0x05 become 0x85, and flags
-            // that already include 128 are unchanged.
-            return ExecuteTransactionInPackages(solverTransaction, packageNames, flags | 128u, context, out request);
+            // Identical to ExecuteTransactionInPackages except that the Simulate flag (bit 128) is
+            // forced on in the flags, whatever the caller passed. For example, flags 0x05 become
+            // 0x85, and flags that already include it are unchanged.
+            return ExecuteTransactionInPackages(solverTransaction, packageNames, flags | (uint)WelviLinTransactionFlag.Simulate, context, out request);
         }
 
         /// <summary>
