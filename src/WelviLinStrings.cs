@@ -768,7 +768,7 @@ namespace NationalInstruments.PackageManagement.Api
         {
             // Counts how many placeholders were rewritten, so the renumbering pass below knows how
             // many slots to shift down.
-            var numberOfClis = 0;
+            var numberOfPlaceholders = 0;
             // Matches the one-based placeholder style used in the tables, such as %1% and %2%.
             // Only digits between two percent signs match, so a lone percent sign or text like %a%
             // is left unchanged.
@@ -782,14 +782,14 @@ namespace NationalInstruments.PackageManagement.Api
                 // this point, and shifting it to zero-based happens in the next loop.
                 var converted = "{$1}";
                 cppFormatString = regex.Replace(cppFormatString, converted, 1);
-                numberOfClis++;
+                numberOfPlaceholders++;
             }
             // Shifts each slot down by one so the first table placeholder lines up with argument 0
             // of string.Format. For example, "Installing %1% to %2%" becomes "Installing {1} to
             // {2}" and then "Installing {0} to {1}". The loop runs in rising order, so {1} turns
             // into {0} before {2} turns into {1}. That means a freshly written slot is never hit
             // again in a later pass.
-            for (int i = 0; i < numberOfClis; i++)
+            for (int i = 0; i < numberOfPlaceholders; i++)
             {
                 // The braces are escaped because they are regex metacharacters. The pattern
                 // matches only the exact text {n}, so {1} does not match inside {10}.
@@ -808,10 +808,10 @@ namespace NationalInstruments.PackageManagement.Api
         /// </summary>
         public static string GetSolverSolutionString(WelviLinSolverSolution solverSolution, WelviLinLanguage language)
         {
-            // Values at or below 0, and values at or above 45, are rejected before the switch.
+            // NotSet (0), and values at or above MaxCount (45), are rejected before the switch.
             // Only values 1 through 44 can reach a lookup.
-            if ((int)solverSolution <= 0 ||
-                (int)solverSolution >= 45)
+            if (solverSolution <= WelviLinSolverSolution.NotSet ||
+                solverSolution >= WelviLinSolverSolution.MaxCount)
                 throw new Exception("Invalid WelviLinSolverSolution");
             // Each case names a key that must exist in the table. Renaming either the key or the
             // enum member without changing the other makes GetString throw when that suggestion is
