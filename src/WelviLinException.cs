@@ -89,7 +89,7 @@ namespace NationalInstruments.PackageManagement.Api
             for (int i = 0; i < count; ++i)
             {
                 // Array of pointers: one pointer hop per element, with a stride of IntPtr.Size.
-                IntPtr structPtr = (IntPtr)Marshal.PtrToStructure(IntPtr.Add(data, i * (int)IntPtr.Size), typeof(IntPtr));
+                IntPtr structPtr = (IntPtr)Marshal.PtrToStructure(IntPtr.Add(data, i * IntPtr.Size), typeof(IntPtr));
                 asPointerList.Add(MarshalData(structPtr));
             }
             return asPointerList;
@@ -110,7 +110,7 @@ namespace NationalInstruments.PackageManagement.Api
             {
                 // Contiguous structures with the marshalled structure size as the stride.
                 // MarshalData also uses this layout for each exception's chain.
-                IntPtr curStructPtr = IntPtr.Add(data, i * (int)structSize);
+                IntPtr curStructPtr = IntPtr.Add(data, i * structSize);
                 asList.Add(MarshalData(curStructPtr));
             }
             return asList;
@@ -179,7 +179,7 @@ namespace NationalInstruments.PackageManagement.Api
 
             for (int i = 0; i < length; ++i)
             {
-                IntPtr ptrStr = (IntPtr)(Marshal.PtrToStructure(data + (i * (int)IntPtr.Size), typeof(IntPtr)));
+                IntPtr ptrStr = (IntPtr)(Marshal.PtrToStructure(data + (i * IntPtr.Size), typeof(IntPtr)));
                 // Each parameter is copied from a null-terminated UTF-16 string and trimmed of
                 // surrounding white space.
                 ret[i] = Marshal.PtrToStringUni(ptrStr).Trim();
