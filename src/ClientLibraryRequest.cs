@@ -765,19 +765,19 @@ namespace NationalInstruments.PackageManagement.Api
             // throws.
             result = string.Empty;
             WelviLinResult returnResult = WelviLinResult.Success;
-            IntPtr temp = IntPtr.Zero;
-            if ((returnResult = NativeMethods.welvilin_GetRequestCompletedOption_wstr(this.Handle, requestCompletedOption, ref temp)) != WelviLinResult.Success)
+            IntPtr nativeValue = IntPtr.Zero;
+            if ((returnResult = NativeMethods.welvilin_GetRequestCompletedOption_wstr(this.Handle, requestCompletedOption, ref nativeValue)) != WelviLinResult.Success)
             {
                 throw new WelviLinException(returnResult);
             }
 
             // A null pointer from the native side becomes an empty string, so callers never
             // receive null from this overload.
-            if (temp != IntPtr.Zero)
+            if (nativeValue != IntPtr.Zero)
             {
                 // The string is copied into managed memory right away; this code never frees the
                 // native buffer, so its lifetime stays with the native library.
-                result = Marshal.PtrToStringUni(temp);
+                result = Marshal.PtrToStringUni(nativeValue);
             }
             else
             {
@@ -794,19 +794,19 @@ namespace NationalInstruments.PackageManagement.Api
         {
             result = 0;
             WelviLinResult returnResult = WelviLinResult.Success;
-            IntPtr temp = IntPtr.Zero;
+            IntPtr nativeValue = IntPtr.Zero;
             // The 64-bit result is read through the size_t getter, so on a 32-bit process the
             // value is limited to the width of IntPtr.
-            if ((returnResult = NativeMethods.welvilin_GetRequestCompletedOption_sizet(this.Handle, requestCompletedOption, ref temp)) != WelviLinResult.Success)
+            if ((returnResult = NativeMethods.welvilin_GetRequestCompletedOption_sizet(this.Handle, requestCompletedOption, ref nativeValue)) != WelviLinResult.Success)
             {
                 throw new WelviLinException(returnResult);
             }
 
             // Zero and a null pointer are the same value, so both branches give 0 for a zero
             // result.
-            if (temp != IntPtr.Zero)
+            if (nativeValue != IntPtr.Zero)
             {
-                result = (Int64)temp;
+                result = (Int64)nativeValue;
             }
             else
             {
@@ -822,14 +822,14 @@ namespace NationalInstruments.PackageManagement.Api
         public void GetCompletedOption(WelviLinRequestCompletedOption requestCompletedOption, out bool result)
         {
             WelviLinResult returnResult = WelviLinResult.Success;
-            IntPtr temp = IntPtr.Zero;
-            if ((returnResult = NativeMethods.welvilin_GetRequestCompletedOption_bool(this.Handle, requestCompletedOption, ref temp)) != WelviLinResult.Success)
+            IntPtr nativeValue = IntPtr.Zero;
+            if ((returnResult = NativeMethods.welvilin_GetRequestCompletedOption_bool(this.Handle, requestCompletedOption, ref nativeValue)) != WelviLinResult.Success)
             {
                 throw new WelviLinException(returnResult);
             }
 
             // Any nonzero word counts as true, not only 1.
-            if ((Int64)temp != 0)
+            if ((Int64)nativeValue != 0)
             {
                 result = true;
             }
@@ -849,8 +849,8 @@ namespace NationalInstruments.PackageManagement.Api
         {
             result = null;
             WelviLinResult returnResult = WelviLinResult.Success;
-            IntPtr temp = IntPtr.Zero;
-            if ((returnResult = NativeMethods.welvilin_GetRequestCompletedOption_obj(this.Handle, requestCompletedOption, ref temp)) != WelviLinResult.Success)
+            IntPtr nativeValue = IntPtr.Zero;
+            if ((returnResult = NativeMethods.welvilin_GetRequestCompletedOption_obj(this.Handle, requestCompletedOption, ref nativeValue)) != WelviLinResult.Success)
             {
                 throw new WelviLinException(returnResult);
             }
@@ -858,9 +858,9 @@ namespace NationalInstruments.PackageManagement.Api
             // A null pointer yields an empty list rather than null, so callers can enumerate the
             // result without checking; the length is passed straight through and must match what
             // the native side reports.
-            if (temp != IntPtr.Zero)
+            if (nativeValue != IntPtr.Zero)
             {
-                result = SolverProblem.MarshallSolverProblems(temp, length);
+                result = SolverProblem.MarshallSolverProblems(nativeValue, length);
             }
             else
             {
@@ -878,17 +878,17 @@ namespace NationalInstruments.PackageManagement.Api
         {
             result = null;
             WelviLinResult returnResult = WelviLinResult.Success;
-            IntPtr temp = IntPtr.Zero;
-            if ((returnResult = NativeMethods.welvilin_GetRequestCompletedOption_obj(this.Handle, requestCompletedOption, ref temp)) != WelviLinResult.Success)
+            IntPtr nativeValue = IntPtr.Zero;
+            if ((returnResult = NativeMethods.welvilin_GetRequestCompletedOption_obj(this.Handle, requestCompletedOption, ref nativeValue)) != WelviLinResult.Success)
             {
                 throw new WelviLinException(returnResult);
             }
 
             // As with solver problems, a null pointer gives an empty list and length tells the
             // marshaller how many entries to read.
-            if (temp != IntPtr.Zero)
+            if (nativeValue != IntPtr.Zero)
             {
-                result = PackageMetadata.MarshallPackageMetadata(temp, length);
+                result = PackageMetadata.MarshallPackageMetadata(nativeValue, length);
             }
             else
             {

@@ -59,13 +59,13 @@ namespace NationalInstruments.PackageManagement.Api
 
         private void MarshalData(IntPtr data)
         {
-            var obj = (WELVILIN_REPO_INFO)Marshal.PtrToStructure(data, typeof(WELVILIN_REPO_INFO));
-            this.Name = Marshal.PtrToStringUni(obj.Name);
+            var repoInfo = (WELVILIN_REPO_INFO)Marshal.PtrToStructure(data, typeof(WELVILIN_REPO_INFO));
+            this.Name = Marshal.PtrToStringUni(repoInfo.Name);
             // Any nonzero value counts as true.
-            this.Enabled = obj.Enabled != 0;
-            this.Configurable = obj.Configurable != 0;
-            this.Uri = Marshal.PtrToStringUni(obj.Uri);
-            this.Attributes = this.MarshalDictionary(obj.AttributeNames, obj.AttributeValues, obj.AttributesLength);
+            this.Enabled = repoInfo.Enabled != 0;
+            this.Configurable = repoInfo.Configurable != 0;
+            this.Uri = Marshal.PtrToStringUni(repoInfo.Uri);
+            this.Attributes = this.MarshalDictionary(repoInfo.AttributeNames, repoInfo.AttributeValues, repoInfo.AttributesLength);
         }
 
         private Dictionary<String, String> MarshalDictionary(IntPtr dataNames, IntPtr dataValues, UIntPtr dataLen)
